@@ -1,0 +1,12 @@
+namespace ComFacadeGUI.FacadeComune
+{
+    public enum CategoriaFacade
+    {
+        Documento,
+        Navigazione,
+        BarraStrumenti,
+        BarraMenu,
+        FinestraMessaggio,
+        MessaggioPopup
+    }
+}

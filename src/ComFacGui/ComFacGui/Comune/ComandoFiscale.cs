@@ -1,0 +1,30 @@
+namespace ComFacadeGUI.FacadeComune
+{
+    public enum ComandoFiscale
+    {
+        StampaDocumentoFiscale,
+        LetturaReparti,
+        ChiusuraGiornaliera,
+        AperturaCassetto,
+        AnnullaScontrino,
+        Deposito,
+        PrelievoCassa,
+        VisualizzaMessaggioDisplay,
+        ImpostaData,
+        SetNumeroFattura,
+        RistampaScontrino,
+        StampaDGFEData,
+        StampaDGFENumero,
+        GetStatoEsteso,
+        GetStatoRiepilogativoRT,
+        LeggiMatricola,
+        ScriviAliquoteIva,
+        LeggiAliquoteIva,
+        ScriviReparti,
+        LeggiReparti,
+        InviaChiusurePendenti,
+        CheckPeriodoInattivo,
+        InizializzaParametri,
+        GetDispositivo
+    }
+}

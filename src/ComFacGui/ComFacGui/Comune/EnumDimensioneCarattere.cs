@@ -1,0 +1,12 @@
+using System;
+
+namespace ComFacadeGUI.FacadeComune
+{
+    [Serializable]
+    public enum EnumDimensioneCarattere
+    {
+        Normale,
+        Piccolo,
+        Grande
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace ComFacadeGUI.FacadeComune
+{
+    [Serializable]
+    public enum EnumModalitaSelezionePlanningDG
+    {
+        Completa,
+        Uscite,
+        Comanda
+    }
+}

@@ -1,0 +1,9 @@
+namespace ComFacadeGUI.FacadeComune
+{
+    public enum EnumTipoLogin
+    {
+        UtentePassword = 0,
+        Biometrico = 1,
+        CodiceTessera = 2
+    }
+}

@@ -1,0 +1,7 @@
+namespace ComFacadeGUI.FacadeComune
+{
+    public enum EnumTipoRiconoscimentoUtente
+    {
+        CallerID
+    }
+}

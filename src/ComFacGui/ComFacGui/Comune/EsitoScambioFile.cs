@@ -1,0 +1,10 @@
+namespace ComFacadeGUI.FacadeComune
+{
+    public enum EsitoScambioFile
+    {
+        OK,
+        KO,
+        Errore,
+        Annullato
+    }
+}

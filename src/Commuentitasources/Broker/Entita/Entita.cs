@@ -1,0 +1,9 @@
+namespace BrokerEntitaRemote
+{
+    public class Entita
+    {
+        public Entita()
+        {
+        }
+    }
+}

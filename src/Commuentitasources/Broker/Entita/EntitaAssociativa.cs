@@ -1,0 +1,9 @@
+namespace BrokerEntitaRemote
+{
+    public class EntitaAssociativa
+    {
+        public EntitaAssociativa()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrokerEntitaRemote
+{
+    public class ListaEntitaAssociative
+    {
+        public ListaEntitaAssociative()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrokerEntitaRemote
+{
+    public class ListaEntitaDetail
+    {
+        public ListaEntitaDetail()
+        {
+        }
+    }
+}

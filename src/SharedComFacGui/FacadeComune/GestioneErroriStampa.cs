@@ -1,0 +1,9 @@
+namespace ComFacadeGUI.FacadeComune
+{
+    public enum GestioneErroriStampa
+    {
+        Manuale,
+        AutomaticaConAnnullo,
+        AutomaticaConIgnora
+    }
+}
