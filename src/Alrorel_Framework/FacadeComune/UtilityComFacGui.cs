@@ -215,15 +215,7 @@ namespace ComFacadeGUI.FacadeComune
 			
 			AddDatasetException();
 
-			Assembly assembly = System.Reflection.Assembly.GetAssembly(typeof(System.Runtime.Remoting.RemotingConfiguration));
-
-			Type rch = assembly.GetType("System.Runtime.Remoting.RemotingConfigHandler");
-			Type eType = assembly.GetType("System.Runtime.Remoting.CustomErrorsModes");
-				
-			FieldInfo mosca = rch.GetField("_errorMode",BindingFlags.NonPublic | BindingFlags.Static);
-			FieldInfo off = eType.GetField("Off");
-
-			mosca.SetValue(null,off.GetValue(null));
+			RemotingConfiguration.CustomErrorsMode = CustomErrorsModes.Off;
 
 			IDictionary dic = new Hashtable();
 			

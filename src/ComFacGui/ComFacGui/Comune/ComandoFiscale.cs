@@ -25,6 +25,7 @@ namespace ComFacadeGUI.FacadeComune
         InviaChiusurePendenti,
         CheckPeriodoInattivo,
         InizializzaParametri,
-        GetDispositivo
+        GetDispositivo,
+        None
     }
 }

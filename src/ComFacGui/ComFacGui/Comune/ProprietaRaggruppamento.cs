@@ -39,6 +39,14 @@ namespace ComFacadeGUI.FacadeComune
         /// <summary>
         /// Nel caso di controllo a schede, seleziona quella da visualizzare
         /// </summary>
-        SCHEDAATTIVA
+        SCHEDAATTIVA,
+        /// <summary>
+        /// Scorrimento automatico del raggruppamento
+        /// </summary>
+        SCROLLAUTOMATICO,
+        /// <summary>
+        /// Posizione di scorrimento del raggruppamento
+        /// </summary>
+        SCROLLPOSIZIONE
     }
 }
