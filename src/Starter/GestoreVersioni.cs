@@ -98,7 +98,7 @@ namespace ComFacadeGUI.Starter
         {
             string fullDir = baseDir;
             if (!(string.IsNullOrEmpty(subDir)))
-                fullDir += @"\" + subDir;
+                fullDir = Path.Combine(fullDir, subDir);
 
             Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "Pre GetFiles");
             string[] fileNames = Directory.GetFiles(fullDir);
@@ -123,7 +123,7 @@ namespace ComFacadeGUI.Starter
                 }
                 finally
                 {
-                    string file = uri.Substring(uri.LastIndexOf(@"\") + 1);
+                    string file = Path.GetFileName(uri);
                     if (string.IsNullOrEmpty(subDir))
                         versioni.Add(file, versioneFileServer);
                     else
@@ -186,7 +186,7 @@ namespace ComFacadeGUI.Starter
                 byte[] data = null;
                 foreach (string fileName in fileRichiesti)
                 {
-                    string fullFileName = string.Format(@"{0}\{1}", dirDataCenter, fileName);
+                    string fullFileName = Path.Combine(dirDataCenter, fileName.Replace('\\', Path.DirectorySeparatorChar));
                     if (!IsInCartella(dirDataCenter, fullFileName))
                         throw new Exception("AutoUpdate client: il client ha richiesto un file non valido");
                     if (!(File.Exists(fullFileName)))
@@ -231,9 +231,9 @@ namespace ComFacadeGUI.Starter
 
         private static bool IsInCartella(string baseDir, string fullFileName)
         {
-            string baseFull = Path.GetFullPath(baseDir + @"\");
-            if (!baseFull.EndsWith(@"\"))
-                baseFull += @"\";
+            string baseFull = Path.GetFullPath(baseDir + Path.DirectorySeparatorChar);
+            if (!baseFull.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                baseFull += Path.DirectorySeparatorChar;
             string fileFull = Path.GetFullPath(fullFileName);
             return fileFull.StartsWith(baseFull, StringComparison.OrdinalIgnoreCase) && fileFull.Length > baseFull.Length;
         }

@@ -41,7 +41,7 @@ namespace frwsys
 	public static class ImpostazioniApplicazione
 	{
 		//---------------------------------------------------------------------------
-		private static string Leggi(string chiave)
+		internal static string Leggi(string chiave)
 		{
 			if (LettoreFileConfigurazione.DisabilitaFileConfigurazione)
 				return null;
@@ -49,7 +49,7 @@ namespace frwsys
 		}
 
 		//---------------------------------------------------------------------------
-		private static string LeggiPercorso(string chiave)
+		internal static string LeggiPercorso(string chiave)
 		{
 			string valore = Leggi(chiave);
 			if (string.IsNullOrEmpty(valore))

@@ -17,7 +17,12 @@ namespace ComFacadeGUI.FacadeComune.Tests
 		public int Porta { get; private set; }
 		public string Cartella { get; private set; }
 
-		public ServerDiProva()
+		public ServerDiProva() : this(string.Empty)
+		{
+		}
+
+		/// <param name="impostazioni">Altre righe di appSettings</param>
+		public ServerDiProva(string impostazioni)
 		{
 			string origine = AppDomain.CurrentDomain.BaseDirectory;
 			Cartella = Path.Combine(Path.GetTempPath(), "ComFacadeServer" + Guid.NewGuid().ToString("N"));
@@ -39,8 +44,9 @@ namespace ComFacadeGUI.FacadeComune.Tests
     <add key=""CartellaInstallazione"" value=""."" />
     <add key=""CartellaClient"" value=""Client"" />
     <add key=""CartellaClientStart"" value=""Client/Start"" />
+    {1}
   </appSettings>
-</configuration>", Porta));
+</configuration>", Porta, impostazioni));
 
 			ProcessStartInfo psi = new ProcessStartInfo("mono", "ComFacadeGUI.Server.exe");
 			psi.WorkingDirectory = Cartella;
