@@ -956,7 +956,7 @@ namespace BrokerEntitaRemote
                     nodoFiltro.AppendChild(nomeAttributo);
 
                     XmlNode operatore = doc.CreateElement("OPERATORE");
-                    XmlNode valoreOperatore = doc.CreateTextNode(Operatore.BETWEEN.ToString());
+                    XmlNode valoreOperatore = doc.CreateTextNode(selezione.Operatore.ToString());
                     operatore.AppendChild(valoreOperatore);
                     nodoFiltro.AppendChild(operatore);
 

@@ -1,6 +1,6 @@
 // Sostituto dell'application server del framework (frwfui), che non fa parte di questo repository:
 // il BrokerFacade lo carica dall'assembly indicato in AssemblyFrwfui e gli passa le richieste.
-// Serve la sessione GUI; lo stato è statico perché il BrokerFacade ricostruisce il broker interno
+// Serve la sessione GUI e i servizi per i programmi esterni; lo stato è statico perché il BrokerFacade ricostruisce il broker interno
 // quando i client connessi scendono a zero.
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml;
 using BrokerEntitaRemote;
 using ComFacadeGUI.FacadeComune;
 using ComFacadeGUI.FacadeComune.Protocollo;
@@ -120,39 +121,73 @@ namespace frwfui
 			return true;
 		}
 
+		/// <summary>
+		/// Utente dei dati di login; dati non decifrabili o senza utente vengono rifiutati
+		/// </summary>
+		private static string VerificaLogin(DatiLogin datiLogin)
+		{
+			string nome, password;
+			DecriptaLogin(datiLogin, out nome, out password);
+			if (nome == string.Empty)
+				throw new frwsys.ErroreUtente("Utente non indicato");
+			return nome;
+		}
+
 		public frwsys.InfoUtente ServiceLogin(DatiLogin datiLogin, string idRichiedente)
 		{
-			throw new NotImplementedException("issue 4");
+			return new frwsys.InfoUtente(VerificaLogin(datiLogin), idRichiedente);
 		}
 
 		public Dictionary<string, ValoreProgressivi> ServiceGetProgressivi(DatiLogin datiLogin, List<string> codiciArticolo, string nomeMagazzino, DateTime data)
 		{
-			throw new NotImplementedException("issue 4");
+			VerificaLogin(datiLogin);
+			return Progressivi.GetProgressivi(codiciArticolo, nomeMagazzino);
 		}
 
 		public object ServiceGetValoreProgressivo(DatiLogin datiLogin, string negozio, IDProgressivo idProgressivo)
 		{
-			throw new NotImplementedException("issue 4");
+			VerificaLogin(datiLogin);
+			return Progressivi.GetValore(negozio, idProgressivo);
 		}
 
 		public object ServiceIncrementaValoreProgressivo(DatiLogin datiLogin, string negozio, IDProgressivo idProgressivo, object valore)
 		{
-			throw new NotImplementedException("issue 4");
+			VerificaLogin(datiLogin);
+			return Progressivi.Aggiungi(negozio, idProgressivo, valore, 1);
 		}
 
 		public object ServiceDecrementaValoreProgressivo(DatiLogin datiLogin, string negozio, IDProgressivo idProgressivo, object valore)
 		{
-			throw new NotImplementedException("issue 4");
+			VerificaLogin(datiLogin);
+			return Progressivi.Aggiungi(negozio, idProgressivo, valore, -1);
 		}
 
 		public DataTable ServiceExecuteQuery(DatiLogin datiLogin, RichiestaLista input)
 		{
-			throw new NotImplementedException("issue 4");
+			VerificaLogin(datiLogin);
+			return ArchivioEntita.EseguiQuery(input);
 		}
 
+		/// <summary>
+		/// Servizi richiesti in XML dai programmi esterni: GetEntita e PutEntita
+		/// </summary>
 		public string RichiestaServizio(string parXml)
 		{
-			throw new NotImplementedException("issue 4");
+			XmlDocument richiesta = new XmlDocument();
+			richiesta.XmlResolver = null;
+			richiesta.LoadXml(parXml);
+			VerificaLogin(new DatiLogin(Convert.FromBase64String(richiesta.SelectSingleNode("RichiestaServizio/DatiLogin").InnerText)));
+			XmlNode datiRichiesta = richiesta.SelectSingleNode("RichiestaServizio/DatiRichiesta");
+			switch (richiesta.SelectSingleNode("RichiestaServizio/Servizio").InnerText)
+			{
+				case "GetEntita":
+					return ArchivioEntita.GetEntita(datiRichiesta);
+				case "PutEntita":
+					ArchivioEntita.PutEntita(datiRichiesta);
+					return "<RispostaServizio><DatiRisposta /></RispostaServizio>";
+				default:
+					throw new frwsys.ErroreInterno("Servizio non previsto");
+			}
 		}
 	}
 }

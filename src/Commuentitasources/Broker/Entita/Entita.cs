@@ -1,6 +1,6 @@
 namespace BrokerEntitaRemote
 {
-    public class Entita
+    public class Entita : IEntita
     {
         public Entita()
         {

@@ -1,6 +1,6 @@
 namespace BrokerEntitaRemote
 {
-    public class EntitaAssociativa
+    public class EntitaAssociativa : IEntita
     {
         public EntitaAssociativa()
         {

@@ -1,6 +1,6 @@
 namespace BrokerEntitaRemote
 {
-    public class EntitaDetail
+    public class EntitaDetail : IEntita
     {
         public EntitaDetail()
         {

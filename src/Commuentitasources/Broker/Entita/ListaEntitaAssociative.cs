@@ -1,6 +1,6 @@
 namespace BrokerEntitaRemote
 {
-    public class ListaEntitaAssociative
+    public class ListaEntitaAssociative : System.Collections.ArrayList, ILista
     {
         public ListaEntitaAssociative()
         {

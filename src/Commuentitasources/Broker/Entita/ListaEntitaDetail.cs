@@ -1,6 +1,6 @@
 namespace BrokerEntitaRemote
 {
-    public class ListaEntitaDetail
+    public class ListaEntitaDetail : System.Collections.ArrayList, ILista
     {
         public ListaEntitaDetail()
         {
