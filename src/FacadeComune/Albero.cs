@@ -531,14 +531,12 @@ namespace ComFacadeGUI.FacadeComune
                 //se la lista conteneva elementi e se non ho raggiunto il livello massimo cerco al suo interno
                 if (oNodoAttuale.Nodi.Count > 0 && livelloAttuale < livelloStop)
                 {
-                    livelloAttuale += 1;
-
                     if (oClientCode != string.Empty)
                         oClientCode = oClientCode + "(t%64&jh" + oNodoAttuale.Testo;
                     else
                         oClientCode = oNodoAttuale.Testo;
 
-                    Nodo parzRisultato = GetNodo(oNodoAttuale.Nodi, nomeNodo, livelloStop, livelloAttuale, caseSensitive, ref oClientCode);
+                    Nodo parzRisultato = GetNodo(oNodoAttuale.Nodi, nomeNodo, livelloStop, livelloAttuale + 1, caseSensitive, ref oClientCode);
 
                     if (parzRisultato != null)
                     {

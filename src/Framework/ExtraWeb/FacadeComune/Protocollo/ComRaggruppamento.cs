@@ -25,7 +25,7 @@ namespace ComFacadeGUI.FacadeComune.Protocollo
 
 		public static ComRaggruppamento GetIstanzaDefault(string pathFinestra, string nome, Coordinate posizione, Coordinate dimensione)
 		{
-			return new ComRaggruppamento(pathFinestra + nome) 
+			return new ComRaggruppamento(pathFinestra + "$%&sns!-" + nome) 
 			{
 				proprieta = 
 				{
@@ -91,6 +91,8 @@ namespace ComFacadeGUI.FacadeComune.Protocollo
 				case ProprietaRaggruppamento.DIMENSIONE :
 					return TipoRisposta.GuiStatica;
 				case ProprietaRaggruppamento.VISIBILE :
+				case ProprietaRaggruppamento.ABILITATO :
+				case ProprietaRaggruppamento.SCHEDAATTIVA :
 				case ProprietaRaggruppamento.SCROLLAUTOMATICO :
 				case ProprietaRaggruppamento.SCROLLPOSIZIONE :
 					return TipoRisposta.GuiDinamica;
