@@ -7,7 +7,7 @@ namespace ComFacadeGUI.FacadeComune
 	/// Colore di un elemento grafico; null = colore di default
 	/// </summary>
 	[Serializable()]
-	public class Colore
+	public struct Colore
 	{
 		private Color? mValore;
 

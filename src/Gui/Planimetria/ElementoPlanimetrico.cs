@@ -420,7 +420,8 @@ namespace ComFacadeGUI.FacadeComune
                            StatoInterno = StatoInterno, ColoreCustom = ColoreCustom,
                            Estensione = Estensione, AngoloRotazione = AngoloRotazione,
                            Info1 = Info1, Info2 = Info2, Info3 = Info3,
-                           Info4 = Info4, Info5 = Info5, Info6 = Info6
+                           Info4 = Info4, Info5 = Info5, Info6 = Info6,
+                           EvidenziaInfo = EvidenziaInfo, MessaggioPending = MessaggioPending
                        };
         }
 

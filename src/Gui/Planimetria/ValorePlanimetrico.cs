@@ -450,6 +450,7 @@ namespace ComFacadeGUI.FacadeComune
             ValorePlanimetrico vp = new ValorePlanimetrico(Testo, DimX, DimY, Sfondo);
             vp.mColoreSfondo = this.mColoreSfondo;
             vp.mAbilitaInfoSupplementari=this.mAbilitaInfoSupplementari;
+            vp.mInfoSupplementariVisibile = this.mInfoSupplementariVisibile;
             vp.mIsModificaAbilitata  = this.mIsModificaAbilitata;
             vp.IsInModifica = IsInModifica;
             vp.MantieniSelezioneMultipla = MantieniSelezioneMultipla;
