@@ -21,7 +21,7 @@ namespace ComFacadeGUI.FacadeComune
             string cultureSeparatore = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             string utilitySeparatore = new CultureInfo(frwsys.Utility.NomeCulturaCorrente).NumberFormat.NumberDecimalSeparator;
 
-            valore.Replace(cultureSeparatore, utilitySeparatore);
+            mValore = mValore.Replace(cultureSeparatore, utilitySeparatore);
 
             mTipo = frwsys.TipoSconto.GetTipoFromValore(mValore);
         }

@@ -757,13 +757,12 @@ namespace ComFacadeGUI.FacadeComune
                 }
                 if (cpa.SottoAlbero.Count > 0 && livelloAttuale < livelloStop)
                 {
-                    livelloAttuale++;
                     if (appCammino != String.Empty)
                         appCammino = appCammino + "(t%64&jh" + cpa.Testo;
                     else
                         appCammino = cpa.Testo;
 
-                    ret = ValorePlanningADV.GetColonnaCustom(cpa.SottoAlbero, nomeColonna, livelloStop, livelloAttuale, ref appCammino);
+                    ret = ValorePlanningADV.GetColonnaCustom(cpa.SottoAlbero, nomeColonna, livelloStop, livelloAttuale + 1, ref appCammino);
                     if (ret != null)
                     {
                         cammino = appCammino;
