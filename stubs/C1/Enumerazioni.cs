@@ -1,5 +1,5 @@
 // Sostituto di ComponentOne C1Report (libreria di terze parti, non disponibile): enumerazioni.
-// La resa che le interpreta arriverà con l'issue 7 "Reports, exports and non-fiscal printing".
+// La resa che le interpreta è in Resa.cs.
 // Dove il valore 0 avrebbe un effetto visibile (linea obliqua, bordo, interruzione di pagina) c'è un primo valore neutro.
 namespace C1.C1Report
 {

@@ -1,5 +1,5 @@
 // Sostituto di ComponentOne C1Report (libreria di terze parti, non disponibile): filtri di esportazione.
-// Conservano destinazione e opzioni; l'esportazione vera arriverà con l'issue 7 "Reports, exports and non-fiscal printing".
+// Conservano destinazione e opzioni per C1Report.RenderToFilter, che scrive solo HTML.
 using System.IO;
 
 namespace C1.C1Report
@@ -38,9 +38,12 @@ namespace C1.C1Report
 
 	public class HtmlFilter : ExportFilter
 	{
-		public HtmlFilter(string fileName) : base(fileName) { }
-		public HtmlFilter(Stream stream) : base(stream) { }
+		public HtmlFilter(string fileName) : base(fileName) { EncodeHtml = true; }
+		public HtmlFilter(Stream stream) : base(stream) { EncodeHtml = true; }
 
+		/// <summary>
+		/// Vero (il predefinito) per codificare come HTML il testo dei campi
+		/// </summary>
 		public bool EncodeHtml { get; set; }
 	}
 }

@@ -30,7 +30,7 @@ namespace ComFacadeGUI.FacadeComune
 		public Stream GetImage(int index, ImageFormat format, int dimension)
 		{
 			Stream result = new MemoryStream();
-			System.Drawing.Imaging.Metafile meta = mReport.GetPageImage(index);
+			Image meta = mReport.GetPageImage(index);
 			Size size = meta.Size;
 			double scale = (double)dimension / size.Width;
 			size.Width = dimension;

@@ -1046,6 +1046,7 @@ namespace ComFacadeGUI.FacadeComune
                   calcolo = "Min(" + sub.NomeColonnaMetrica + ")";
                   break;
                 case FAggregazioneSubTot.Nessuna:
+                case FAggregazioneSubTot.Percentuale: // nessuna formula: non riusa quella del subtotale precedente
                   calcolo = string.Empty;
                   break;
                 case FAggregazioneSubTot.Somma:
