@@ -45,7 +45,7 @@ namespace ComFacadeGUI.FacadeComune {
             if (tfElementi != null)
             {
                 if (impostazioniStampante.ResoArticoloComeSconto)
-                    this.SpalmaResoComeSconto(rigaTestata, tfElementi);
+                    SpalmaResoComeSconto(rigaTestata, tfElementi);
                 dtRigheDaStornare = tfElementi.Tabella.Clone();
                 dtRigheReso = tfElementi.Tabella.Clone();
                 if (!usaModelloDocumento)
@@ -131,7 +131,7 @@ namespace ComFacadeGUI.FacadeComune {
                                 continue;
                             }
                             string riaAggiuntivaVendita1 = null;
-                            string str2 = this.GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out riaAggiuntivaVendita1);
+                            string str2 = GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out riaAggiuntivaVendita1);
                             decimal num5 = 0M;
                             if (row["PrezzoUnitario"] != DBNull.Value)
                                 num5 = (decimal)row["PrezzoUnitario"];
@@ -146,7 +146,7 @@ namespace ComFacadeGUI.FacadeComune {
                                 num8 = (decimal)row["AliquotaIva.Percentuale"];
                             string str3 = string.Empty;
                             if (row["AliquotaIva.Natura"] != null && row["AliquotaIva.Natura"] != DBNull.Value)
-                                str3 = this.GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
+                                str3 = GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
                             string str4 = string.Empty;
                             if (row["CausaleSconto"] != null && row["CausaleSconto"] != DBNull.Value)
                                 str4 = (string)row["CausaleSconto"];
@@ -204,7 +204,7 @@ namespace ComFacadeGUI.FacadeComune {
                                     if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
                                         riaAggiuntivaVendita1 += "\r\n";
                                     string riaAggiuntivaVendita2;
-                                    riaAggiuntivaVendita1 += this.GetDescrizioneVendita(row, riaAggiuntivaScontrino, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out riaAggiuntivaVendita2);
+                                    riaAggiuntivaVendita1 += GetDescrizioneVendita(row, riaAggiuntivaScontrino, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out riaAggiuntivaVendita2);
                                     if (!string.IsNullOrEmpty(riaAggiuntivaVendita2))
                                         riaAggiuntivaVendita1 = riaAggiuntivaVendita1 + "\r\n" + riaAggiuntivaVendita2;
                                 }
@@ -456,7 +456,7 @@ namespace ComFacadeGUI.FacadeComune {
                                 continue;
                             }
                             string riaAggiuntivaVendita1 = null;
-                            string str1 = this.GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out riaAggiuntivaVendita1);
+                            string str1 = GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out riaAggiuntivaVendita1);
                             decimal num5 = 0M;
                             if (row["PrezzoUnitario"] != DBNull.Value)
                                 num5 = (decimal)row["PrezzoUnitario"];
@@ -467,7 +467,7 @@ namespace ComFacadeGUI.FacadeComune {
                             decimal num8 = (decimal)row["AliquotaIva.Percentuale"];
                             string str2 = string.Empty;
                             if (row["AliquotaIva.Natura"] != null && row["AliquotaIva.Natura"] != DBNull.Value)
-                                str2 = this.GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
+                                str2 = GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
                             decimal num9 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num5, 2);
                             decimal num10 = 0M;
                             object obj = row["Sconto"];
@@ -513,7 +513,7 @@ namespace ComFacadeGUI.FacadeComune {
                                     if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
                                         riaAggiuntivaVendita1 += "\r\n";
                                     string riaAggiuntivaVendita2;
-                                    riaAggiuntivaVendita1 += this.GetDescrizioneVendita(row, riaAggiuntivaScontrino, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out riaAggiuntivaVendita2);
+                                    riaAggiuntivaVendita1 += GetDescrizioneVendita(row, riaAggiuntivaScontrino, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out riaAggiuntivaVendita2);
                                     if (!string.IsNullOrEmpty(riaAggiuntivaVendita2))
                                         riaAggiuntivaVendita1 = riaAggiuntivaVendita1 + "\r\n" + riaAggiuntivaVendita2;
                                 }
@@ -668,7 +668,7 @@ namespace ComFacadeGUI.FacadeComune {
                         decimal num4 = (decimal)row["IvaPercentuale"];
                         decimal num5 = (decimal)row["IvaEuro"];
                         decimal num6 = (decimal)row["Imponibile"];
-                        string descrizioneNaturaFiscale = this.GetDescrizioneNaturaFiscale((string)row["Natura"]);
+                        string descrizioneNaturaFiscale = GetDescrizioneNaturaFiscale((string)row["Natura"]);
                         decimal num7 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num6 + num5, 2);
                         num += num7;
                         int key = (int)row["RepartoStampaFiscale"];
@@ -692,7 +692,7 @@ namespace ComFacadeGUI.FacadeComune {
                             decimal num5 = (decimal)row["IvaEuro"];
                             decimal num6 = (decimal)row["Imponibile"];
                             int num7 = (int)row["RepartoStampaFiscale"];
-                            string descrizioneNaturaFiscale = this.GetDescrizioneNaturaFiscale((string)row["Natura"]);
+                            string descrizioneNaturaFiscale = GetDescrizioneNaturaFiscale((string)row["Natura"]);
                             string str1 = string.Format(MultilinguaAsm.GetRisorsa("REPARTO", this.mLingua), (object)num7);
                             decimal num8 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num6 + num5, 2);
                             if (stampante is RegCassaMicrelec)

@@ -463,7 +463,7 @@ namespace ComFacadeGUI.FacadeComune
 
                     //aggiunta righe fisse
                     {
-                        string giocoLiberoRigheFisse;
+                        string[] giocoLiberoRigheFisse;
                         string[] righeFisse = GetRigheFisse(valore.ImpostazioniStampante.RigheCortesiaStampanteFiscale, valore.ImpostazioniStampante.NascondiCampiVuotiInRigheCortesia, GetValoriRigheFisse(row, facade.Tabella, nColonne, false, lingua), out giocoLiberoRigheFisse);
                         if (righeFisse != null)
                         {
@@ -481,7 +481,6 @@ namespace ComFacadeGUI.FacadeComune
                                 righeDocumento.Note = string.Empty;
                                 jsonMXRT.data.Documento.RigheDocumento.Add(righeDocumento);
                             }
-                            jsonMXRT.data.Documento.RigheDocumento.Add(righeDocumento);
                         }
                     }
                 }

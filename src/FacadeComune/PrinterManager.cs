@@ -162,7 +162,7 @@ namespace ComFacadeGUI.FacadeComune
 				MiniDisplay miniDisplay = null;
 				try
 				{
-					miniDisplay = new MiniDisplay(impostazioniStampante.NomeStampante, this.ToLinguaStampe(mLingua));
+					miniDisplay = new MiniDisplay(impostazioniStampante.NomeStampante, ToLinguaStampe(mLingua));
 					if (pulisciSchermo != null && pulisciSchermo.Length > 0)
 					{
 						miniDisplay.caratteriPulisciSchermo = pulisciSchermo;

@@ -79,6 +79,14 @@ namespace frwsys
 
 		public static bool IsLive { get { return Leggi("IsLive") == "true"; } }
 
+		/// <summary>
+		/// Cartella dei giornali delle stampanti fiscali simulate (frwStampe); senza impostazione, la cartella del programma
+		/// </summary>
+		public static string CartellaGiornaliStampanti
+		{
+			get { return LeggiPercorso("CartellaGiornaliStampanti") ?? AppDomain.CurrentDomain.BaseDirectory; }
+		}
+
 		public static TipoHost HostAttivo { get { return TipoHost.Applicazione; } }
 
 		/// <summary>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text.RegularExpressions;
 
 namespace frwsys
 {
@@ -163,6 +164,43 @@ namespace frwsys
 				}
 				return (Array)valori.Clone();
 			}
+		}
+
+		private static readonly int[] mValoriDispariCodiceFiscale = { 1, 0, 5, 7, 9, 13, 15, 17, 19, 21, 2, 4, 18, 20, 11, 3, 6, 8, 12, 14, 16, 10, 22, 25, 24, 23 };
+
+		/// <summary>
+		/// Codice fiscale italiano di persona fisica: 16 caratteri, l'ultimo è il carattere di controllo
+		/// </summary>
+		public static bool ControllaCodiceFiscale(string codice)
+		{
+			if (codice == null || !Regex.IsMatch(codice.ToUpperInvariant(), "^[A-Z0-9]{15}[A-Z]$"))
+				return false;
+			codice = codice.ToUpperInvariant();
+			int somma = 0;
+			for (int i = 0; i < 15; i++)
+			{
+				int valore = char.IsDigit(codice[i]) ? codice[i] - '0' : codice[i] - 'A';
+				somma += i % 2 == 0 ? mValoriDispariCodiceFiscale[valore] : valore;
+			}
+			return codice[15] == 'A' + somma % 26;
+		}
+
+		/// <summary>
+		/// Partita IVA italiana: 11 cifre, l'ultima è la cifra di controllo
+		/// </summary>
+		public static bool ControllaPartitaIva(string partitaIva)
+		{
+			if (partitaIva == null || !Regex.IsMatch(partitaIva, "^[0-9]{11}$"))
+				return false;
+			int somma = 0;
+			for (int i = 0; i < 11; i++)
+			{
+				int cifra = partitaIva[i] - '0';
+				if (i % 2 == 1)
+					cifra = cifra * 2 > 9 ? cifra * 2 - 9 : cifra * 2;
+				somma += cifra;
+			}
+			return somma % 10 == 0;
 		}
 
 		/// <summary>

@@ -18,8 +18,6 @@ namespace ComFacadeGUI.FacadeComune
     {
         #region Variabili di Classe
 
-        private bool isDatiScontrinoInviati;  // Questo flag indice se sono stati trasmessi alla stampante fiscale i dati, serve per capire in caso di errore di trasmissione se effettivamente bisogna rimandare i dati allo SkyManager
-        private Lingua mLingua;
 
         #endregion
 
@@ -531,6 +529,7 @@ namespace ComFacadeGUI.FacadeComune
                     dr["RepartoFiscale"] = row["RepartoStampaFiscale"];
                     dr["Importo"] = Math.Abs((decimal)row["TotaleDiRiga"]);
                     dr["AliquotaIva.Percentuale"] = row["AliquotaIva.Percentuale"];
+                    dr["AliquotaIva.Natura"] = row["AliquotaIva.Natura"];
                     dtStorni.Rows.Add(dr);
                 }
                 TableFacade tablefacadeStorni = new TableFacade(dtStorni);

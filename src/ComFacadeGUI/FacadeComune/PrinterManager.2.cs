@@ -25,11 +25,13 @@ namespace ComFacadeGUI.FacadeComune
                 case FormatoDescrizioneRigaScontrino.Codice:
                 case FormatoDescrizioneRigaScontrino.CodicePrezzoUnitarioUDM:
                 case FormatoDescrizioneRigaScontrino.CodiceQtaXPrezzoUnitarioUDM:
+                case FormatoDescrizioneRigaScontrino.CodicePrezzoUnitarioUDMNoValuta: case FormatoDescrizioneRigaScontrino.CodiceQtaXPrezzoUnitarioUDMNoValuta:
                     retVal = (string)rigaVendita["Nome"];
                     break;
                 case FormatoDescrizioneRigaScontrino.Descrizione:
                 case FormatoDescrizioneRigaScontrino.DescrizionePrezzoUnitarioUDM:
                 case FormatoDescrizioneRigaScontrino.DescrizioneQtaXPrezzoUnitarioUDM:
+                case FormatoDescrizioneRigaScontrino.DescrizionePrezzoUnitarioUDMNoValuta: case FormatoDescrizioneRigaScontrino.DescrizioneQtaXPrezzoUnitarioUDMNoValuta:
                     valoreTmp = (string)rigaVendita["DescrizionePrimaria"];
                     if (!string.IsNullOrEmpty(valoreTmp)) retVal = valoreTmp;
                     else if (rimpiazzaValoreSeVuoto) retVal = (string)rigaVendita["Nome"];
@@ -37,6 +39,7 @@ namespace ComFacadeGUI.FacadeComune
                 case FormatoDescrizioneRigaScontrino.DescrizioneSecondaria:
                 case FormatoDescrizioneRigaScontrino.DescrizioneSecondariaPrezzoUnitarioUDM:
                 case FormatoDescrizioneRigaScontrino.DescrizioneSecondariaQtaXPrezzoUnitarioUDM:
+                case FormatoDescrizioneRigaScontrino.DescrizioneSecondariaPrezzoUnitarioUDMNoValuta: case FormatoDescrizioneRigaScontrino.DescrizioneSecondariaQtaXPrezzoUnitarioUDMNoValuta:
                     valoreTmp = (string)rigaVendita["DescrizioneSecondaria"];
                     if (!string.IsNullOrEmpty(valoreTmp)) retVal = valoreTmp;
                     else if (rimpiazzaValoreSeVuoto)

@@ -806,7 +806,7 @@ namespace ComFacadeGUI.FacadeComune{
                         break;
                     default:
                         throw new Exception(string.Format(MultilinguaAsm.GetRisorsa("ErrResoNonGestito", mLingua),
-                        valore.ImpostazioniStampante.Tipo.ToString(),"."));
+                        valore.ImpostazioniStampante.TipoFiscale.ToString(),"."));
                 }
                 #endregion
             }

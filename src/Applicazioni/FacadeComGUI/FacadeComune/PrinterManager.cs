@@ -291,13 +291,12 @@ namespace ComFacadeGUI.FacadeComune {
                     case ImpostazioniStampante.TipoStampanteFiscale.RegCassaOlivetti80mm:
                     case ImpostazioniStampante.TipoStampanteFiscale.RegCassaRCH:
                     case ImpostazioniStampante.TipoStampanteFiscale.FiscaleAxon:
-                    case ImpostazioniStampante.TipoStampanteFiscale.FiscaleTR500:
                     case ImpostazioniStampante.TipoStampanteFiscale.MiniDisplay:
                     case ImpostazioniStampante.TipoStampanteFiscale.DisplayOPOS:
                     case ImpostazioniStampante.TipoStampanteFiscale.StampantePosNet:
                     case ImpostazioniStampante.TipoStampanteFiscale.DaisyPerfectM:
                     default:
-                        throw new System.Exception(string.Format(MultilinguaAsm.GetRisorsa("ErrResoNonGestito",mLingua),valore.ImpostazioniStampante.Tipo.ToString(),"."));
+                        throw new System.Exception(string.Format(MultilinguaAsm.GetRisorsa("ErrResoNonGestito",mLingua),valore.ImpostazioniStampante.TipoFiscale.ToString(),"."));
                 }
             }
         }

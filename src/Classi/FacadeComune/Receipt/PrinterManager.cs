@@ -14,7 +14,7 @@ using GestioneFiscale;
 
 using frwStampe;
 using frwsys;
-using static frwStampe.Enumerazioni;
+using frwStampe.Enumerazioni;
 
 using SistemaPromo;
 using GuiWinForm;
@@ -476,7 +476,7 @@ namespace ComFacadeGUI.FacadeComune
                     case ImpostazioniStampante.TipoStampanteFiscale.DaisyPerfectM:
                     default: //caso registratore di cassa
                         throw new Exception(string.Format(MultilinguaAsm.GetRisorsa("ErrResoNonGestito", mLingua),
-                                            valore.ImpostazioniStampante.Tipo.ToString(), "."));
+                                            valore.ImpostazioniStampante.TipoFiscale.ToString(), "."));
                 }
             }
         }

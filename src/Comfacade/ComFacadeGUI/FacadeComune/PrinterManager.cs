@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using frwStampe;
 using System.Data;
 using System.Drawing;
-using Utility;
 using System.Reflection;
 using frwComFacadeClient;
 using System.Threading;

@@ -11,7 +11,7 @@ namespace ComFacadeGUI.FacadeComune
     /// <summary>
     /// classe helper centralizzata per la stampa di contenuti di scontrino e copie di conto, utilizzata da parte dei programmi frfacdoc e frfacade
     /// </summary>
-    public class PrinterManager
+    public partial class PrinterManager
     {
         #region Scontrino
 

@@ -374,14 +374,14 @@ namespace ComFacadeGUI.FacadeComune
 
             Process proc = new Process();
             proc.StartInfo.FileName = cmdEsterno;
-            proc.StartInfo.WorkingDirectory = Path.GetDirectoryName(pathApplicazione);
+            proc.StartInfo.WorkingDirectory = Path.GetDirectoryName(cmdEsterno);
             if (parametri.IndexOf("[NomeFile]") >= 0)
             {
                 proc.StartInfo.Arguments = string.Format(parametri.Replace("[NomeFile]", "{0}"), pathFile);
             }
             else
             {
-                proc.StartInfo.Arguments = parametri + pathFile;
+                proc.StartInfo.Arguments = parametri + " " + pathFile;
             }
             proc.Start();
         }

@@ -519,6 +519,7 @@ namespace ComFacadeGUI.FacadeComune
 			valoreCampoRigaCortesia.Add(TipoCampoRigaCortesia.ScontoRighe, (scontoRighe != null && scontoRighe != DBNull.Value) ? scontoRighe.ToString() : string.Empty);
 
 			valoreCampoRigaCortesia.Add(TipoCampoRigaCortesia.SeparatoreCollegato, new string('-', numColonne));
+			valoreCampoRigaCortesia.Add(TipoCampoRigaCortesia.Separatore, new string('-', numColonne));
 
 			valoreCampoRigaCortesia.Add(TipoCampoRigaCortesia.NomeSala, nomeSala);
 			valoreCampoRigaCortesia.Add(TipoCampoRigaCortesia.NumeroTavolo, NumeroTavolo);
