@@ -565,11 +565,11 @@ namespace ComFacadeGUI.FacadeComune
 						{
 							if (valore.ImpostazioniStampante.TimeoutStampaGrafica != 0)
 							{
-								gsd.Stampa(pd);
+								gsd.Stampa(pd, valore.ImpostazioniStampante.TimeoutStampaGrafica);
 							}
 							else
 							{
-								gsd.Stampa(pd, valore.ImpostazioniStampante.TimeoutStampaGrafica);
+								gsd.Stampa(pd);
 							}
 						}
 						dopo = DateTime.Now;
