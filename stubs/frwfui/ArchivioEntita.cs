@@ -258,7 +258,11 @@ namespace frwfui
 					bool isSelezionata =
 						richiesta.ArrayFiltri.Cast<FiltroColonna>().All(f => SoddisfaRelazione(valore(f.nomeColonna), f.filtro.ToString(), f.valore))
 						&& richiesta.ArrayFiltriBetween.Cast<FiltroBW>().All(f => Confronta(valore(f.nomeColonna), f.primoValore) >= 0 && Confronta(valore(f.nomeColonna), f.secondoValore) <= 0)
-						&& richiesta.ArrayFiltriData.Cast<FiltroDT>().All(f => valore(f.nomeColonna) != null && StessoPeriodo((DateTime)valore(f.nomeColonna), f.valore, f.filtro.ToString()));
+						&& richiesta.ArrayFiltriData.Cast<FiltroDT>().All(f => valore(f.nomeColonna) != null && StessoPeriodo((DateTime)valore(f.nomeColonna), f.valore, f.filtro.ToString()))
+						// i filtri di batteria valgono sulla colonna che nominano, come quelli semplici
+						&& richiesta.ArrayFiltriBatteria.Cast<FiltroColonnaBatt>().All(f => SoddisfaRelazione(valore(f.nomeColonna), f.filtro.ToString(), f.valore))
+						&& richiesta.ArrayFiltriBetweenBatt.Cast<FiltroBWBatt>().All(f => Confronta(valore(f.nomeColonna), f.primoValore) >= 0 && Confronta(valore(f.nomeColonna), f.secondoValore) <= 0)
+						&& richiesta.ArrayFiltriDataBatt.Cast<FiltroDTBatt>().All(f => valore(f.nomeColonna) != null && StessoPeriodo((DateTime)valore(f.nomeColonna), f.valore, f.filtro.ToString()));
 					if (isSelezionata)
 						tabella.Rows.Add(richiesta.ArrayColonne.Cast<string>().Select(c => valore(c) ?? DBNull.Value).ToArray());
 				}

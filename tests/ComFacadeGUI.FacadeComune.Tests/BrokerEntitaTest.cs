@@ -104,6 +104,13 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			Assert.Equal(2, tabella.Columns.Count);
 			Assert.Equal("B3", tabella.Rows.Cast<DataRow>().Single()["Codice"]);
 			Assert.Equal(7.25m, tabella.Rows[0]["Prezzo"]);
+
+			// filtro su una batteria: vale sulla colonna che nomina
+			richiesta = new RichiestaLista();
+			richiesta.AddColonneChiave("Articolo");
+			richiesta.AddColonna("Codice");
+			richiesta.SetFiltroColonna("Codice", frwsys.OperatoriRelazionali.uguale, "A1", "Articolo");
+			Assert.Equal("A1", broker.LeggiLista(richiesta).Rows.Cast<DataRow>().Single()["Codice"]);
 		}
 
 		[Fact]

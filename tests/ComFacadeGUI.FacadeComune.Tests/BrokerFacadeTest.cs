@@ -10,23 +10,28 @@ namespace ComFacadeGUI.FacadeComune.Tests
 	/// <summary>
 	/// Sessione GUI di un client contro il server avviato in un altro processo
 	/// </summary>
-	public class BrokerFacadeTest : IDisposable
+	public class BrokerFacadeTest
 	{
-		private readonly ServerDiProva mServer = new ServerDiProva();
-
-		public void Dispose()
+		[Theory]
+		[InlineData("Genuine", "gtcp")]
+		[InlineData("Tcp", "tcp")]
+		public void ClientSiConnetteInoltraRichiesteEChiude(string tipoCanale, string protocollo)
 		{
-			mServer.Dispose();
+			using (ServerDiProva server = new ServerDiProva(string.Format(@"<add key=""CanaleRemoto.Tipo"" value=""{0}"" />", tipoCanale)))
+				AltroDominio.Esegui(GetType(), "Sessione", protocollo, server.Porta, server.Cartella);
 		}
 
-		[Fact]
-		public void ClientSiConnetteInoltraRichiesteEChiude()
+		public static void Sessione(string protocollo, int porta, string cartella)
 		{
-			UtilityComFacGui.ConfiguraCanaleClient(string.Format("gtcp://127.0.0.1:{0}/BrokerFacade", mServer.Porta), false);
+			UtilityComFacGui.ConfiguraCanaleClient(string.Format("{0}://127.0.0.1:{1}/BrokerFacade", protocollo, porta), false);
 			BrokerFacade broker = new BrokerFacade();
 
 			Assert.Equal("RISPOSTA MESSAGGIO BENVENUTO PASSEPARTOUT FRW", broker.GetMessaggioBenvenuto("ciao"));
-			Assert.Contains("Creato oggetto remoto BrokerFacade primario", File.ReadAllText(Path.Combine(mServer.Cartella, "Server.log")));
+			Assert.Contains("Creato oggetto remoto BrokerFacade primario", File.ReadAllText(Path.Combine(cartella, "Server.log")));
+			// con il canale Tcp il GestoreVersioni risponde sulla porta successiva allo stesso canale client
+			if (protocollo == "tcp")
+				Assert.Equal("RISPOSTA MESSAGGIO BENVENUTO ORBITA FRW", ((IGestoreVersioni)Activator.GetObject(typeof(IGestoreVersioni),
+					string.Format("tcp://127.0.0.1:{0}/GestoreVersioni", porta + 1))).GetMessaggioBenvenuto("ciao"));
 
 			RSAParameters chiave = (RSAParameters)broker.GetChiavePubblica();
 			ulong idRifiutato;

@@ -304,6 +304,7 @@ namespace ComFacadeGUI.FacadeComune
 			dic = new Hashtable();
 			int porta = frwsys.ImpostazioniApplicazione.CanaleRemoto.porta+1;
 			dic["port"] = porta.ToString();
+			dic["name"] = "GestoreVersioni";
 			bs = new BinaryServerFormatterSinkProvider();
 			bs.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
 			br = new BinaryClientFormatterSinkProvider();

@@ -145,7 +145,7 @@ namespace BrokerEntitaRemote {
 			f.filtro = op;
 			f.valore = valore;
 			f.batteria = nomeBatteria;
-			priArrFiltri.Add(f);
+			priArrFiltriBatt.Add(f);
 		}
 	}
 }
