@@ -165,7 +165,7 @@ namespace ComFacadeGUI.FacadeComune
                         decimal totPagamentiText = facadePagamenti.Tabella.AsEnumerable().Sum(x => (decimal)x["Importo"] + (decimal)x["Resto"]);
                         decimal resto = totaleScontrino - totPagamentiText;
 
-                        DataView vistaPagamentiRimessa = facadePagamenti.Tabella.AsDataView();
+                        DataView vistaPagamentiRimessa = new DataView(facadePagamenti.Tabella);
                         vistaPagamentiRimessa.Sort = "Importo ASC";
                         List<DataRow> listaPagamentiRimessaOrdinati = new List<DataRow>();
                         List<DataRow> listaPagamentiRimessa = new List<DataRow>();

@@ -295,9 +295,9 @@ namespace ComFacadeGUI.FacadeComune.Tests
 
 			DataRow testata = Testata().Tabella.Rows[0];
 			string[] barcode;
-			string[] righe = PrinterManager.GetRigheFisse("{Separatore}\r\nConto {NumeroProgressivo}\r\n{NumeroProgressivoBarcode}\r\nCliente {ClienteRagioneSociale}",
-				true, PrinterManager.GetValoriRigheFisse(testata, null, 10, false, Lingua.it), out barcode);
-			Assert.Equal(new[] { "----------", "Conto 12" }, righe);
+			string[] righe = PrinterManager.GetRigheFisse("{Separatore}\r\nConto {NumeroProgressivo}\r\n{NumeroProgressivoBarcode}\r\nCliente {ClienteRagioneSociale}\r\n{DettaglioVociConto}",
+				true, PrinterManager.GetValoriRigheFisse(testata, Articoli("Quaderno", 1, 4m, 0m, false).Tabella, 10, true, Lingua.it), out barcode);
+			Assert.Equal(new[] { "----------", "Conto 12", MultilinguaAsm.GetRisorsa("DETTAGLIOVOCI", Lingua.it), " Qu   4,00" }, righe);
 			Assert.Equal(new[] { "12" }, barcode);
 
 			Assert.Equal(new[] { "Totale 5,00", "**" + MultilinguaAsm.GetRisorsa("MessaggioComodato", Lingua.it) + "**" },
@@ -315,6 +315,14 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			Assert.Contains("\"message\":\"STAMPADOCUMENTO\"", json);
 			Assert.Contains("\"Tipo\":\"Vendita\",\"Descrizione\":\"Quaderno\"", json);
 			Assert.Contains("\"Pagamenti\":[{\"Codice\":0,\"Descrizione\":\"\",\"Importo\":\"4,00\"}]", json);
+
+			// Pagamenti dalla tabella del documento: prima quelli non in contanti
+			TableFacade pagamenti = new TableFacade(Tabella("Importo Resto TipoPagamento.{Categoria,Nome,OID}"), null, "Pagamenti", "", "");
+			Riga(pagamenti.Tabella, "Importo", 2m, "Resto", 0m, "TipoPagamento.Categoria", "Contanti", "TipoPagamento.Nome", "Contanti", "TipoPagamento.OID", 1);
+			Riga(pagamenti.Tabella, "Importo", 3m, "Resto", 0m, "TipoPagamento.Categoria", "CartaCredito1", "TipoPagamento.Nome", "Visa", "TipoPagamento.OID", 2);
+			json = PrinterManager.ValoreStampaToJsonString(Documento(impostazioni, Testata("TotaleDocumento", 5m, "TotaleDaPagare", 5m, "Ricevuto", 5m),
+				Articoli("Quaderno", 1, 5m, 0m, false), pagamenti), AppDomain.CurrentDomain.BaseDirectory, Lingua.it);
+			Assert.Contains("\"Pagamenti\":[{\"Codice\":2,\"Descrizione\":\"Visa\",\"Importo\":\"3,00\"},{\"Codice\":0,\"Descrizione\":\"Contanti\",\"Importo\":\"2,00\"}]", json);
 			Assert.Single(Regex.Matches(json, "\"Descrizione\":\"Grazie\""));
 			Assert.Single(Regex.Matches(json, "\"Descrizione\":\"Arrivederci\""));
 		}
@@ -338,6 +346,13 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			for (int i = 0; i < 100 && !File.Exists(avvio); i++)
 				Thread.Sleep(100);
 			Assert.Equal("/stampa|" + documento, File.ReadAllText(avvio));
+
+			// Il reso va nel file come comando fiscale, una riga a articolo
+			ValoreStampa reso = Documento(new ImpostazioniStampante("SuFile", documento, null, null), Testata("IsReso", true, "Ricevuto", 4m), Articoli("Quaderno", 1, 4m, 0m, true));
+			reso.TipoDocFiscale = TipoDocumentoFiscale.Reso;
+			Manager().Stampa(reso);
+			XmlElement riga = (XmlElement)new XmlDocument { InnerXml = File.ReadAllText(documento) }.SelectSingleNode("DatiScontrino/ComandoFiscale/Reso");
+			Assert.Equal(new[] { "4,00", "1" }, new[] { riga.GetAttribute("Importo"), riga.GetAttribute("Reparto") });
 		}
 
 		[Fact]

@@ -508,7 +508,7 @@ namespace ComFacadeGUI.FacadeComune
                         }
                         else
                         {
-                            foreach (string rigaSplittatoReturn in rigaOriginale.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
+                            foreach (string rigaSplittatoReturn in rigaOriginale.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None))
                             {
                                 righeStampa.Add(rigaSplittatoReturn);
                             }

@@ -591,7 +591,7 @@ namespace ComFacadeGUI.FacadeComune
                     }
                     else
                     {
-                        if (valore.Comando == ComandoFiscale.StampaDocumentoFiscale)
+                        if (valore.Comando == ComandoFiscale.StampaDocumentoFiscale && valore.TipoDocFiscale != TipoDocumentoFiscale.Reso)
                         {
                             if (valore.StringaDaStampare == null)
                             {
