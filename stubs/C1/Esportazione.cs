@@ -1,5 +1,5 @@
 // Sostituto di ComponentOne C1Report (libreria di terze parti, non disponibile): filtri di esportazione.
-// Conservano destinazione e opzioni per C1Report.RenderToFilter, che scrive solo HTML.
+// Conservano destinazione e opzioni per C1Report.RenderToFilter, che scrive HTML ed Excel.
 using System.IO;
 
 namespace C1.C1Report

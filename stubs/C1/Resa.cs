@@ -3,8 +3,9 @@
 // il dettaglio per ogni riga seguito dai sottoreport filtrati su quella riga, piede del report); i blocchi vanno in pagine
 // secondo Layout (twip) e i campi calcolati si valutano nelle sole forme scritte da ValoreStampa: colonne (Colonna o [Colonna]),
 // testi tra virgolette uniti da &, Page, Pages e le funzioni di aggregazione sulle righe del gruppo o del report.
-// Formati: testo, HTML, RTF, TIFF (immagini di pagina con System.Drawing), PDF (PdfPig, carattere TrueType di sistema);
-// gli altri (Excel) sollevano NotSupportedException.
+// Formati: testo, HTML, RTF, TIFF (immagini di pagina con System.Drawing), PDF (PdfPig, carattere TrueType di sistema),
+// Excel xls e xlsx (NPOI: un foglio con le righe di campi della resa in testo).
+// Il documento di stampa prende dal layout orientamento e formato della pagina.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,9 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
 using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Writer;
 
@@ -42,6 +46,8 @@ namespace C1.C1Report
 		public Field Campo;
 		public string Testo;
 		public double X, Y;
+		/// <summary>Valore del campo fatto di un solo termine (colonna o aggregazione), per le celle di Excel</summary>
+		public object Valore;
 	}
 
 	internal sealed class Pagina
@@ -67,7 +73,18 @@ namespace C1.C1Report
 				{
 					int indice = 0;
 					mDocument = new PrintDocument();
-					mDocument.BeginPrint += (s, e) => { Render(); indice = 0; mDocument.DocumentName = ReportName ?? string.Empty; };
+					mDocument.BeginPrint += (s, e) =>
+					{
+						Render();
+						indice = 0;
+						mDocument.DocumentName = ReportName ?? string.Empty;
+						// pagina del layout: il formato è in centesimi di pollice, in verticale; l'orientamento lo ruota
+						SizeF pagina = DimensioniPagina();
+						bool orizzontale = Layout.Orientation == OrientationEnum.Landscape;
+						int larghezza = (int)Math.Round((orizzontale ? pagina.Height : pagina.Width) / 14.4), altezza = (int)Math.Round((orizzontale ? pagina.Width : pagina.Height) / 14.4);
+						mDocument.DefaultPageSettings.PaperSize = new System.Drawing.Printing.PaperSize(Layout.PaperSize.ToString(), larghezza, altezza);
+						mDocument.DefaultPageSettings.Landscape = orizzontale;
+					};
 					mDocument.PrintPage += (s, e) =>
 					{
 						Disegna(e.Graphics, mPagine[indice], GraphicsUnit.Point);
@@ -132,6 +149,10 @@ namespace C1.C1Report
 				case FileFormatEnum.PDFEmbedFonts:
 					ScriviPdf(stream);
 					break;
+				case FileFormatEnum.Xls:
+				case FileFormatEnum.Xlsx:
+					ScriviExcel(stream, format == FileFormatEnum.Xlsx, null);
+					break;
 				default:
 					throw new NotSupportedException("Il sostituto di C1Report non produce il formato " + format);
 			}
@@ -146,24 +167,32 @@ namespace C1.C1Report
 		}
 
 		/// <summary>
-		/// Solo HtmlFilter (EncodeHtml falso lascia il testo dei campi com'è); XlsFilter solleva NotSupportedException
+		/// HtmlFilter (EncodeHtml falso lascia il testo dei campi com'è) o XlsFilter (foglio SheetName, xlsx se OpenXml)
 		/// </summary>
 		public void RenderToFilter(ExportFilter filter)
 		{
 			HtmlFilter html = filter as HtmlFilter;
-			if (html == null)
+			XlsFilter xls = filter as XlsFilter;
+			Action<Stream> scrivi = flusso =>
 			{
-				throw new NotSupportedException("Il sostituto di C1Report non esporta con " + filter.GetType().Name);
-			}
+				if (xls != null)
+				{
+					ScriviExcel(flusso, xls.OpenXml, xls.SheetName);
+				}
+				else
+				{
+					ScriviHtml(flusso, html.EncodeHtml);
+				}
+			};
 			Render();
 			if (filter.Stream != null)
 			{
-				ScriviHtml(filter.Stream, html.EncodeHtml);
+				scrivi(filter.Stream);
 				return;
 			}
 			using (FileStream file = File.Create(filter.FileName))
 			{
-				ScriviHtml(file, html.EncodeHtml);
+				scrivi(file);
 			}
 		}
 
@@ -337,7 +366,8 @@ namespace C1.C1Report
 							Campo = campo,
 							X = Layout.MarginLeft + blocco.X + campo.Left,
 							Y = blocco.Y + campo.Top,
-							Testo = campo.Calculated ? Espressione(campo.Text, campo.Format, blocco.Riga, blocco.Ambito, i + 1, pagine.Count) : campo.Text ?? string.Empty
+							Testo = campo.Calculated ? Espressione(campo.Text, campo.Format, blocco.Riga, blocco.Ambito, i + 1, pagine.Count) : campo.Text ?? string.Empty,
+							Valore = campo.Calculated && campo.Text.IndexOfAny(new[] { '"', '&' }) < 0 ? ValoreTermine(campo.Text.Trim(), blocco.Riga, blocco.Ambito) : null
 						});
 					}
 				}
@@ -404,6 +434,14 @@ namespace C1.C1Report
 			{
 				return pagine.ToString(CultureInfo.CurrentCulture);
 			}
+			return Formatta(ValoreTermine(termine, riga, ambito), formato);
+		}
+
+		/// <summary>
+		/// Valore di una colonna o di un'aggregazione sulle righe dell'ambito; "#Error" se non si può calcolare
+		/// </summary>
+		private static object ValoreTermine(string termine, DataRowView riga, List<DataRowView> ambito)
+		{
 			Match funzione = Regex.Match(termine, @"^(\w+)\s*\((.*)\)$");
 			string colonna = Colonna(funzione.Success ? funzione.Groups[2].Value : termine);
 			DataTable tabella = riga != null ? riga.Row.Table : ambito.Count > 0 ? ambito[0].Row.Table : null;
@@ -418,11 +456,11 @@ namespace C1.C1Report
 			}
 			if (!funzione.Success)
 			{
-				return Formatta(riga == null ? null : riga[colonna], formato);
+				return riga == null ? null : riga[colonna];
 			}
 			try
 			{
-				return Formatta(Aggrega(nome, ambito.Select(r => r[colonna]).Where(v => v != null && !(v is DBNull)).ToList()), formato);
+				return Aggrega(nome, ambito.Select(r => r[colonna]).Where(v => v != null && !(v is DBNull)).ToList());
 			}
 			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException)
 			{
@@ -615,6 +653,36 @@ namespace C1.C1Report
 				}
 				scrittore.WriteLine("}");
 			}
+		}
+
+		/// <summary>
+		/// Un foglio (xls, o xlsx con openXml) con le righe di campi della resa in testo, un campo per cella nella colonna
+		/// della sua posizione; i numeri come numeri
+		/// </summary>
+		private void ScriviExcel(Stream flusso, bool openXml, string nomeFoglio)
+		{
+			List<List<Elemento>> righe = mPagine.SelectMany(RigheTesto).ToList();
+			List<double> colonne = righe.SelectMany(r => r).Select(e => e.X).Distinct().OrderBy(x => x).ToList();
+			IWorkbook cartella = openXml ? (IWorkbook)new XSSFWorkbook() : new HSSFWorkbook();
+			ISheet foglio = cartella.CreateSheet(string.IsNullOrEmpty(nomeFoglio) ? ReportName ?? "Foglio1" : nomeFoglio);
+			for (int i = 0; i < righe.Count; i++)
+			{
+				IRow riga = foglio.CreateRow(i);
+				foreach (Elemento elemento in righe[i])
+				{
+					ICell cella = riga.CreateCell(colonne.IndexOf(elemento.X));
+					TypeCode tipo = elemento.Valore == null ? TypeCode.Empty : Type.GetTypeCode(elemento.Valore.GetType());
+					if (tipo >= TypeCode.SByte && tipo <= TypeCode.Decimal)
+					{
+						cella.SetCellValue(Convert.ToDouble(elemento.Valore, CultureInfo.InvariantCulture));
+					}
+					else
+					{
+						cella.SetCellValue(elemento.Testo);
+					}
+				}
+			}
+			cartella.Write(flusso, true);
 		}
 
 		/// <summary>

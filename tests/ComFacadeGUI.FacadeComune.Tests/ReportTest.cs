@@ -8,6 +8,9 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using frwsys;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
 using UglyToad.PdfPig;
 using Xunit;
 using TipoEsportazione = ComFacadeGUI.FacadeComune.ValoreStampa.TipoEsportazione;
@@ -90,6 +93,8 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			Assert.Equal("Importo", Testo(tabulato, "Importo"));
 			Assert.Equal("\"Pagina \" & Page & \" di \" & Pages", Testo(tabulato, "Pagina"));
 			Assert.Equal("Zona", (string)tabulato.Element("Groups").Element("Group").Element("GroupBy"));
+			// pagina A4 verticale (21 x 29,7 cm in twip)
+			Assert.Equal(new[] { "11894", "16834", "Portrait" }, new[] { "CustomWidth", "CustomHeight", "Orientation" }.Select(p => (string)tabulato.Element("Layout").Element(p)));
 			string[] sezioni = tabulato.Element("Sections").Elements("Section").Select(s => (string)s.Element("Name")).ToArray();
 			Assert.Equal(new[] { "Dettagli", "Intestazione documento", "Piè di documento", "Intestazione pagina", "Piè di pagina", "Intestazione gruppo 1", "Piè di gruppo 1" }, sezioni);
 			// subtotali nell'intestazione del gruppo (sezione 5), totali generali nel piè di documento (sezione 2)
@@ -138,8 +143,24 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			{
 				Assert.Equal(ImageFormat.Tiff, tiff.RawFormat);
 			}
-			Assert.Throws<NotSupportedException>(() => Esporta(vs, TipoEsportazione.Excel2007));
-			Assert.Throws<NotSupportedException>(() => ValoreStampa.EsportaExcel(Path.GetTempFileName(), vs, "Foglio"));
+			// Excel: righe della resa, un campo per cella, numeri come numeri (righe, subtotale di Nord, totale)
+			Action<IWorkbook, string> foglio = (cartella, nome) =>
+			{
+				ISheet righe = cartella.GetSheet(nome);
+				object[][] celle = Enumerable.Range(0, righe.LastRowNum + 1).Select(righe.GetRow).Where(r => r != null)
+					.Select(r => r.Cells.Select(c => c.CellType == CellType.Numeric ? (object)c.NumericCellValue : c.StringCellValue).ToArray()).ToArray();
+				Assert.Contains(celle, r => r.Contains("Penna") && r.Contains(2.5));
+				Assert.Contains(celle, r => r.Contains(6.25));
+				Assert.Contains(celle, r => r.Contains(7.5));
+			};
+			string xls = Path.GetTempFileName();
+			ValoreStampa.EsportaLayout(xls, vs, TipoEsportazione.Excel);
+			using (FileStream file = File.OpenRead(xls))
+				foglio(new HSSFWorkbook(file), "Vendite");
+			ValoreStampa.EsportaExcel(xls, vs, "Foglio");
+			using (FileStream file = File.OpenRead(xls))
+				foglio(new HSSFWorkbook(file), "Foglio");
+			foglio(new XSSFWorkbook(ValoreStampa.EsportaLayout(vs, TipoEsportazione.Excel2007, Lingua.it)), "Vendite");
 
 			ReportImages immagini = ValoreStampa.EsportaLayout(vs);
 			Assert.Equal(1, immagini.Count);

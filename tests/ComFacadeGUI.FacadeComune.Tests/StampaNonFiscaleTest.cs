@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
@@ -11,6 +12,7 @@ using System.Threading;
 using frwStampe;
 using frwsys;
 using UglyToad.PdfPig;
+using UglyToad.PdfPig.Content;
 using Xunit;
 using Tipo = ComFacadeGUI.FacadeComune.ImpostazioniStampante.TipoStampante;
 using TipoFiscale = ComFacadeGUI.FacadeComune.ImpostazioniStampante.TipoStampanteFiscale;
@@ -30,14 +32,18 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			return new PrinterManager(AppDomain.CurrentDomain.BaseDirectory, comodato, lingua);
 		}
 
+		/// <summary>
+		/// Tabulato di 7 colonne (quindi in orizzontale) per reparto, con il subtotale dell'importo, l'ultima colonna
+		/// </summary>
 		private static ValoreStampa Tabulato(ImpostazioniStampante impostazioni)
 		{
 			DataTable tabella = new DataTable("Vendite");
-			tabella.Columns.Add("Articolo", typeof(string));
-			tabella.Columns.Add("Quantita", typeof(int));
-			tabella.Rows.Add("Penna", 2);
-			tabella.Rows.Add("Gomma", 1);
-			ValoreStampa vs = new ValoreStampa(tabella, null, FrwSubTotali.GetSubTotaliNulli(), "Vendite");
+			foreach (string colonna in new[] { "Reparto", "Articolo", "Descrizione", "Fornitore", "Marca", "Quantita", "Importo" })
+				tabella.Columns.Add(colonna, colonna == "Importo" ? typeof(decimal) : typeof(string));
+			tabella.Rows.Add("Cartoleria", "Penna", "Penna a sfera blu", "Rossi Srl", "Bic", "2", 3.5m);
+			tabella.Rows.Add("Cartoleria", "Gomma", "Gomma bianca", "Verdi Spa", "Staedtler", "1", 0.8m);
+			ValoreStampa vs = new ValoreStampa(tabella, null, new FrwSubTotali(new ArrayList { "Reparto" },
+				new[] { new FrwSubTotale("Totale", "Importo", FAggregazioneSubTot.Somma, new ArrayList { "Reparto" }) }, true), "Vendite");
 			vs.CreaLayoutDefault(Lingua.it);
 			vs.ImpostazioniStampante = impostazioni;
 			return vs;
@@ -130,7 +136,7 @@ namespace ComFacadeGUI.FacadeComune.Tests
 		/// <summary>
 		/// Testi dei PDF che cups-pdf scrive (Out ${HOME}/PDF) per le stampe fatte da stampa (al massimo 60 s); poi li cancella
 		/// </summary>
-		private static string[] StampatiSuPdf(Action stampa)
+		private static string[] StampatiSuPdf(Action stampa, Func<Page, string> pagina = null)
 		{
 			string cartella = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 			Func<string[]> pdf = () => Directory.Exists(cartella) ? Directory.GetFiles(cartella, "*.pdf") : new string[0];
@@ -143,7 +149,7 @@ namespace ComFacadeGUI.FacadeComune.Tests
 					string[] nuovi = pdf().Except(prima).ToArray();
 					if (nuovi.Length > 0)
 					{
-						string[] testi = nuovi.Select(f => { using (PdfDocument d = PdfDocument.Open(f)) return string.Concat(d.GetPages().Select(p => p.Text)); }).ToArray();
+						string[] testi = nuovi.Select(f => { using (PdfDocument d = PdfDocument.Open(f)) return string.Concat(d.GetPages().Select(pagina ?? (p => p.Text))); }).ToArray();
 						Array.ForEach(nuovi, File.Delete);
 						return testi;
 					}
@@ -156,8 +162,13 @@ namespace ComFacadeGUI.FacadeComune.Tests
 		[Fact]
 		public void ReportSullaCodaCupsConFiligranaComodatoSeChiesta()
 		{
-			string con = StampatiSuPdf(() => Stampe(true).Stampa(Tabulato(new ImpostazioniStampante("PDF", Tipo.WindowsDriver)))).Single();
+			string con = StampatiSuPdf(() => Stampe(true).Stampa(Tabulato(new ImpostazioniStampante("PDF", Tipo.WindowsDriver))),
+				p => (p.Width > p.Height ? "orizzontale " : "verticale ") + p.Text).Single();
+			// pagina orizzontale del layout, con l'ultima colonna: importi e subtotale del reparto
+			Assert.StartsWith("orizzontale", con);
 			Assert.Contains("Penna", con);
+			Assert.Contains(0.8m.ToString("N"), con);
+			Assert.Contains(4.3m.ToString("N"), con);
 			Assert.Contains("COMODATO", con);
 			// Timeout 0: nessun timeout
 			string senza = StampatiSuPdf(() => Stampe(false).Stampa(Tabulato(new ImpostazioniStampante("PDF", Tipo.WindowsDriver) { TimeoutStampaGrafica = 0 }))).Single();

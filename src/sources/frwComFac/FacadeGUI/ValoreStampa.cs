@@ -669,7 +669,7 @@ namespace ComFacadeGUI.FacadeComune
 
       IList detailReport = null;
       PageSettings ps = new PageSettings();
-      ps.PaperSize = new PaperSize(PaperKind.Custom.ToString(), (int)CmToPollici(21) * 100, (int)CmToPollici(29.7) * 100);
+      ps.PaperSize = new PaperSize(PaperKind.Custom.ToString(), (int)(CmToPollici(21) * 100), (int)(CmToPollici(29.7) * 100));
       ps.Margins.Left = ps.Margins.Right = 78;
       ps.Margins.Bottom = ps.Margins.Top = ps.Margins.Left;
 
