@@ -81,7 +81,8 @@ namespace C1.C1Report
 						// pagina del layout: il formato è in centesimi di pollice, in verticale; l'orientamento lo ruota
 						SizeF pagina = DimensioniPagina();
 						bool orizzontale = Layout.Orientation == OrientationEnum.Landscape;
-						int larghezza = (int)Math.Round((orizzontale ? pagina.Height : pagina.Width) / 14.4), altezza = (int)Math.Round((orizzontale ? pagina.Width : pagina.Height) / 14.4);
+						int larghezza = (int)Math.Round((orizzontale ? pagina.Height : pagina.Width) / 14.4);
+						int altezza = (int)Math.Round((orizzontale ? pagina.Width : pagina.Height) / 14.4);
 						mDocument.DefaultPageSettings.PaperSize = new System.Drawing.Printing.PaperSize(Layout.PaperSize.ToString(), larghezza, altezza);
 						mDocument.DefaultPageSettings.Landscape = orizzontale;
 					};
@@ -367,7 +368,7 @@ namespace C1.C1Report
 							X = Layout.MarginLeft + blocco.X + campo.Left,
 							Y = blocco.Y + campo.Top,
 							Testo = campo.Calculated ? Espressione(campo.Text, campo.Format, blocco.Riga, blocco.Ambito, i + 1, pagine.Count) : campo.Text ?? string.Empty,
-							Valore = campo.Calculated && campo.Text.IndexOfAny(new[] { '"', '&' }) < 0 ? ValoreTermine(campo.Text.Trim(), blocco.Riga, blocco.Ambito) : null
+							Valore = campo.Calculated && campo.Text != null && campo.Text.IndexOfAny(new[] { '"', '&' }) < 0 ? ValoreTermine(campo.Text.Trim(), blocco.Riga, blocco.Ambito) : null
 						});
 					}
 				}
