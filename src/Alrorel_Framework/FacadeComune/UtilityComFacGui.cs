@@ -306,7 +306,7 @@ namespace ComFacadeGUI.FacadeComune
 			dic["port"] = porta.ToString();
 			dic["name"] = "GestoreVersioni";
 			bs = new BinaryServerFormatterSinkProvider();
-			bs.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+			bs.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
 			br = new BinaryClientFormatterSinkProvider();
 			chan = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(dic, br, bs);
 			ChannelServices.RegisterChannel(chan, false);
