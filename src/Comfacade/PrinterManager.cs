@@ -189,7 +189,7 @@ namespace ComFacadeGUI.FacadeComune {
                                     num2 = num6;
                                     num3 = num8;
                                 }
-                                string str7 = (string)row["UDMPrimaria.Nome"];
+                                string str7 = row["UDMPrimaria.Nome"] != DBNull.Value ? (string)row["UDMPrimaria.Nome"] : string.Empty;
                                 decimal num13 = num7 * 100M - Math.Truncate(num7 * 100M);
                                 if (num4 == 1 && string.Compare(str7, "pz", true) != 0 && (num13 == Decimal.Zero && !Decimal.Equals(num9, num7 + num11)))
                                     num9 = num7 + num11;

@@ -234,6 +234,11 @@ namespace ComFacadeGUI.FacadeComune {
                                 sf.StampaSubtotale();
                                 sf.StampaModificatore(frwStampe.Enumerazioni.Modificatori.Sconto, sconto, "", "");
                             }
+                            if(servizio > 0) {
+                                sf.StampaSubtotale();
+                                sf.StampaModificatore(frwStampe.Enumerazioni.Modificatori.Costo, servizio, "", "");
+                                totRes += servizio;
+                            }
                             if(!string.IsNullOrEmpty(codiceLotteria))
                                 sf.StampaCodiceLotteria(codiceLotteria);
                             sf.StampaPagamento(totRes, frwStampe.Enumerazioni.TipoPagamento.Contanti, string.Empty, 0);

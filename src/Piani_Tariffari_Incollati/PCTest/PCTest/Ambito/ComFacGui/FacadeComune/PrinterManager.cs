@@ -162,7 +162,7 @@ namespace ComFacadeGUI.FacadeComune
                     {
                         isReso = (bool)rr["IsReso"];
                     }
-                    if (!isReso)
+                    if (!isReso && rr["TipoVoce"] != DBNull.Value && string.Equals((string)rr["TipoVoce"], "Normale"))
                     {
                         decimal percentuale = 0;
                         if (rr["AliquotaIva.Percentuale"] != null && rr["AliquotaIva.Percentuale"] != DBNull.Value)
