@@ -97,7 +97,7 @@ namespace BrokerEntitaRemote
                         entita = null;
                         lista = null;
                     }
-                    else if (nodo.ChildNodes[0].ChildNodes.Count == 1)
+                    else if (nodo.ChildNodes[0].ChildNodes.Count == 1 && tipoEntita != "Lista" + nodo.ChildNodes[0].ChildNodes[0].Name)
                     {
                         entita = this.DeserializzaEntita(nodo.ChildNodes[0].ChildNodes[0]);
                         //caso di entita
