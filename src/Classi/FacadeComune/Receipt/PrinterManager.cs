@@ -323,6 +323,12 @@ namespace ComFacadeGUI.FacadeComune
                             }
                             string natura = GetDescrizioneNaturaFiscale((string)riga["AliquotaIva.Natura"]);
 
+                            if (totaleRiga > 0 && totaleDoc > 0)
+                            {
+                                decimal quotaSconto = (totaleRiga * sconto) / totaleDoc;
+                                totaleRiga -= Arrotondamenti.ArrotondamentoMatematico(quotaSconto, 2);
+                            }
+
                             sf.StampaRigaArticolo(descrizioneRigaVendita, reparto, totaleRiga,
                                                              1, totaleRiga, 0m, natura);
 
