@@ -85,7 +85,7 @@ namespace ComFacadeGUI.FacadeComune
                     }
                     break;
                 case FormatoDescrizioneRigaScontrino.TipoSpesaSanitaria:
-                    string valore = (string)rigaVendita["TipoSpesaSpesaSanitaria"];
+                    string valore = rigaVendita["TipoSpesaSpesaSanitaria"] != DBNull.Value ? (string)rigaVendita["TipoSpesaSpesaSanitaria"] : string.Empty;
                     if(!string.IsNullOrEmpty(valore)) retVal = valore;
                     break;
                 case FormatoDescrizioneRigaScontrino.CodiceTipoSpesaSanitaria:
@@ -127,7 +127,7 @@ namespace ComFacadeGUI.FacadeComune
                 if (rigaVendita["PrezzoUnitarioNoUM"] != DBNull.Value)
                 {
                     decimal prezzo = Arrotondamenti.ArrotondamentoMatematico((decimal)rigaVendita["PrezzoUnitarioNoUM"], 2);
-                    string udm = (string)rigaVendita["UDMPrimaria.Nome"];
+                    string udm = rigaVendita["UDMPrimaria.Nome"] != DBNull.Value ? (string)rigaVendita["UDMPrimaria.Nome"] : string.Empty;
                     string strValuta = stringaValuta;
 
                     switch (formato)
