@@ -37,7 +37,7 @@ namespace ComFacadeGUI.FacadeComune
             string testo)
 		{
 			mTesto = testo;
-			mRisposteAssociate = null;
+			mRisposteAssociate = new List<QModelloXRisposta>();
 		}
 		#endregion Costruttori
 	}
