@@ -268,7 +268,10 @@ namespace ComFacadeGUI.FacadeComune {
                                         {
                                             decimal num12 = dictionary[num6];
                                             if (num10 - num11 > num12)
+                                            {
                                                 num11 += num12;
+                                                dictionary[num6] = Decimal.Zero;
+                                            }
                                             else
                                             {
                                                 num11 = num10;
@@ -318,7 +321,7 @@ namespace ComFacadeGUI.FacadeComune {
                                     {
                                         string descrizioneSconto = this.GetDescrizioneSconto(row, MultilinguaAsm.GetRisorsa("MAGGIORAZIONE", this.mLingua));
                                         stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.MaggiorazioneImporto, num6, num11, descrizioneSconto, num8, str3, string.Empty);
-                                        num += num11;
+                                        num -= num11;
                                     }
                                     if (num11 != Decimal.Zero && !string.IsNullOrEmpty(str4) && impostazioniStampante.IsStampaCausaleSconto)
                                     {
@@ -559,6 +562,8 @@ namespace ComFacadeGUI.FacadeComune {
                                             }
                                         }
                                         (stampante as StampanteDaisy).StampaRigaArticolo(str1, num6, num9, num4, num10, num8, str2, riaAggiuntivaVendita1, num11);
+                                        num11 = 0M;
+                                        riaAggiuntivaVendita1 = string.Empty;
                                     }
                                     else if (flag3)
                                     {
@@ -578,7 +583,7 @@ namespace ComFacadeGUI.FacadeComune {
                                     {
                                         string descrizioneSconto = this.GetDescrizioneSconto(row, MultilinguaAsm.GetRisorsa("MAGGIORAZIONE", this.mLingua));
                                         stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.MaggiorazioneImporto, num6, num11, descrizioneSconto, num8, str2, string.Empty);
-                                        num += num11;
+                                        num -= num11;
                                     }
                                     if (num11 != Decimal.Zero && !string.IsNullOrEmpty(str3) && impostazioniStampante.IsStampaCausaleSconto)
                                     {
