@@ -173,7 +173,14 @@ namespace ComFacadeGUI.FacadeComune
             }
             else
             {
-                nuovo = new ValoreCombo(modifica.mIndiceSelezionato, modifica.ListaValori);
+                if (modifica.IsNuovoValore)
+                {
+                    nuovo = new ValoreCombo(0, new System.Collections.ArrayList { modifica.NuovoValore });
+                }
+                else
+                {
+                    nuovo = new ValoreCombo(modifica.mIndiceSelezionato, modifica.ListaValori);
+                }
             }
             return nuovo;
         }
