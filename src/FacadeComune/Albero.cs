@@ -329,7 +329,12 @@ namespace ComFacadeGUI.FacadeComune
 
             IList oListaPadre = this.Nodi;
             if (cammiho.Count > 0)
-                oListaPadre = Albero.GetNodo(oListaPadre, (string)cammiho[cammiho.Count - 1], Int32.MaxValue).Nodi;
+            {
+                Nodo oPadre = this.GetNodoFromPath(string.Join("(t%64&jh", (string[])cammiho.ToArray(typeof(string))));
+                if (oPadre == null)
+                    return oRitorno;
+                oListaPadre = oPadre.Nodi;
+            }
 
             IEnumerator oEnum = oListaPadre.GetEnumerator();
 
