@@ -27,7 +27,7 @@ namespace ComFacadeGUI.FacadeComune
 			if (fmt == FileFormatEnum.HTML && embedImages && Directory.Exists(folderName))
 			{
 				string fileContent = File.ReadAllText(fileName);
-				fileContent = EmbedImages(fileContent, folderName);
+				fileContent = EmbedImages(fileContent, fileInfo.FullName);
 				File.WriteAllText(fileName, fileContent);
 			}
 		}
