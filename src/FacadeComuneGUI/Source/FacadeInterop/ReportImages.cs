@@ -41,6 +41,7 @@ namespace ComFacadeGUI.FacadeComune
 				{
 					g.DrawImage(meta, 0, 0, size.Width, size.Height);
 					bitmp.Save(result, format);
+					result.Position = 0;
 					return result;
 				}
 			}
