@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using frwsys;
 namespace ComFacadeGUI.FacadeComune
@@ -91,12 +92,42 @@ namespace ComFacadeGUI.FacadeComune
             using (MemoryStream ms = new MemoryStream())
             {
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new BinderCashMatic();
                 byte[] pacchetto = Convert.FromBase64String(valore);
                 ms.Write(pacchetto, 0, pacchetto.Length);
                 ms.Position = 0;
                 valoreProcessato = (ValoreCashMatic)formatter.Deserialize(ms);
             }
             return valoreProcessato;
+        }
+
+        private sealed class BinderCashMatic : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type tipo = Type.GetType(typeName + ", " + assemblyName);
+                if (tipo == null || !TipoConsentito(tipo))
+                    throw new SerializationException("Tipo non consentito: " + typeName);
+                return tipo;
+            }
+
+            private static bool TipoConsentito(Type tipo)
+            {
+                if (tipo.IsArray)
+                    return TipoConsentito(tipo.GetElementType());
+                if (tipo.IsPrimitive || tipo.IsEnum || tipo == typeof(string) || tipo == typeof(decimal) || tipo == typeof(DateTime) || tipo == typeof(object))
+                    return true;
+                if (tipo.Assembly == typeof(ValoreCashMatic).Assembly)
+                    return true;
+                if (tipo.IsGenericType && (tipo.Namespace == "System.Collections.Generic" || tipo.GetGenericTypeDefinition() == typeof(Nullable<>)))
+                {
+                    foreach (Type arg in tipo.GetGenericArguments())
+                        if (!TipoConsentito(arg))
+                            return false;
+                    return true;
+                }
+                return false;
+            }
         }
 
         public ComandoCassaAutomatica Comando
