@@ -124,6 +124,8 @@ namespace ComFacadeGUI.FacadeComune.Protocollo
 					string nomeDin = GetNomeDinamico(oggettiInterni,(string)enumerator2.Key);
 					if(nomeDin != string.Empty)
 						((Oggetto)oggettiInterni[nomeDin]).Merge((Oggetto)enumerator2.Value,sovrascriviProprieta,aggiungiOggettiInterni);
+					else if(aggiungiOggettiInterni)
+						oggettiInterni[enumerator2.Key] = enumerator2.Value;
 				}
 			}
 		}
