@@ -633,6 +633,15 @@ namespace ComFacadeGUI.FacadeComune
                     break;
 
                 case TipoValorePlanningADV.CancellaAppuntamento:
+                    if (nuovo.mSelezioneAppuntamenti == null)
+                    {
+                        DataRow[] righeCancellate = vecchio.Appuntamenti.Select("XOID = '" + nuovo.AppuntamentoModificato.XOIDRiga + "'");
+                        if (righeCancellate.Length == 1)
+                        {
+                            vecchio.Appuntamenti.RemoveDtAppuntamentiADVRow((DsAppuntamentiADV.DtAppuntamentiADVRow)righeCancellate[0]);
+                        }
+                    }
+                    else
                     foreach (Int32 xoid in nuovo.mSelezioneAppuntamenti)
                     {
                         DataRow[] riga = vecchio.Appuntamenti.Select("XOID = " + xoid);
