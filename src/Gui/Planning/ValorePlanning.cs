@@ -488,7 +488,17 @@ namespace ComFacadeGUI.FacadeComune
 
                 case TipoValorePlanning.CancellaAppuntamento:
 
-                    foreach(int xoid in nuovo.mSelezioneAppuntamenti)
+                    if (nuovo.mSelezioneAppuntamenti == null)
+                    {
+                        DataRow[] drSingolo = vecchio.Appuntamenti.Select("XOID = '" + nuovo.AppuntamentoModificato.XOIDRiga + "'");
+
+                        if (drSingolo.Length == 1)
+                        {
+                            vecchio.Appuntamenti.RemoveDtAppuntamentiRow((DtAppuntamentiRow) drSingolo[0]);
+                        }
+                    }
+
+                    foreach(int xoid in nuovo.mSelezioneAppuntamenti ?? new List<int>())
                     {
                         DataRow[] dr = vecchio.Appuntamenti.Select("XOID = " + xoid);
 
