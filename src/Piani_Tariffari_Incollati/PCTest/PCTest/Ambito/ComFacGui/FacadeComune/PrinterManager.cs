@@ -110,7 +110,8 @@ namespace ComFacadeGUI.FacadeComune
                         }
 
 
-                        if (totaliResiPerAliquota.ContainsKey(percentuale) && totaliVenditePerAliquota.ContainsKey(percentuale))
+                        if (totaliResiPerAliquota.ContainsKey(percentuale) && totaliVenditePerAliquota.ContainsKey(percentuale)
+                            && rr["TipoVoce"] != DBNull.Value && string.Equals((string)rr["TipoVoce"], "Normale"))
                         {
                             decimal percentualeRiga = totaleRiga * 100.0m / totaliVenditePerAliquota[percentuale];
 
@@ -175,7 +176,7 @@ namespace ComFacadeGUI.FacadeComune
                             totaleRiga = (decimal)rr["TotaleDiRiga"];
                         }
 
-                        decimal percentualeRiga = totaleRiga * 100.0m / totaleVenditeNormali;
+                        decimal percentualeRiga = totaleVenditeNormali != 0m ? totaleRiga * 100.0m / totaleVenditeNormali : 0m;
 
                         decimal spalmaggioRiga = Arrotondamenti.ArrotondamentoMatematico(totaleResi * percentualeRiga / 100.0m, 2);
 
