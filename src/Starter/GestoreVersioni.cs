@@ -193,10 +193,12 @@ namespace ComFacadeGUI.Starter
                         throw new Exception("AutoUpdate client: il client ha richiesto un file non presente");
 
                     Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClient 2");
-                    FileStream fs = File.Open(fullFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClient 3");
-                    data = new byte[fs.Length];
-                    fs.Read(data, 0, data.Length);
+                    using (FileStream fs = File.Open(fullFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClient 3");
+                        data = new byte[fs.Length];
+                        fs.Read(data, 0, data.Length);
+                    }
 
                     Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClient 4");
                     ZipEntry entry = new ZipEntry(fileName);
@@ -322,10 +324,13 @@ namespace ComFacadeGUI.Starter
                     if (!(File.Exists(fullFileName)))
                         throw new Exception("AutoUpdate client start: il client ha richiesto un file non presente");
 
-                    FileStream fs = File.Open(fullFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClientStart 3");
-                    byte[] data = new byte[fs.Length];
-                    fs.Read(data, 0, data.Length);
+                    byte[] data;
+                    using (FileStream fs = File.Open(fullFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClientStart 3");
+                        data = new byte[fs.Length];
+                        fs.Read(data, 0, data.Length);
+                    }
 
                     Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClientStart 4");
                     ZipEntry entry = new ZipEntry(uriFileDaDownload);
