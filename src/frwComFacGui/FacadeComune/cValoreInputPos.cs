@@ -73,14 +73,14 @@ namespace ComFacadeGUI.FacadeComune
         /// </summary>
         /// <param name="obj">Il valore da confrontare</param>
         /// <returns>
-        /// -1 se il tipo è diverso, altrimenti il confronto tra i valori stringa
+        /// il confronto tra i tipi se il tipo è diverso, altrimenti il confronto tra i valori stringa
         /// </returns>
         int IComparable.CompareTo(Object obj)
         {
             ValoreInputPos tempObj = (ValoreInputPos)obj;
             if (this.mTipo != tempObj.mTipo)
             {
-                return -1;
+                return this.mTipo.CompareTo(tempObj.mTipo);
             }
             return mValore.CompareTo(tempObj.mValore);
         }
