@@ -23,7 +23,7 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			ValoreLettorePOS esito = ValoreLettorePOS.Deserializza(new ValoreLettorePOS(TipoProtocollo.DllIngenico, 35.9m, TipoPagamentoPOS.CartaCredito, StatoLettorePOS.Eseguito, 2, "192.168.0.20", 9100, riga1 + riga2 + "OK").Serializza());
 			Assert.Equal(StatoLettorePOS.Eseguito, esito.Stato);
 			Assert.Equal(new[] { riga1, riga2, "OK".PadRight(24) }, esito.GetTicket());
-			Assert.Empty(esito.Ticket);
+			Assert.Equal(riga1 + riga2 + "OK", esito.Ticket);
 		}
 
 		[Fact]

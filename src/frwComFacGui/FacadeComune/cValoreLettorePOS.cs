@@ -233,24 +233,25 @@ namespace ComFacadeGUI.FacadeComune
             List<string> ritorno = new List<string>();
 
             // Gestisco eventualmente la presenza di un ticket
-            if (!string.IsNullOrEmpty(this.mTicket))
+            string residuo = this.mTicket;
+            if (!string.IsNullOrEmpty(residuo))
             {
                 //spezzatore
                 bool s = true;
                 do
                 {
                     int ampiezza = 24;
-                    string sottostr = this.mTicket.PadRight(ampiezza).Substring(0, ampiezza);
+                    string sottostr = residuo.PadRight(ampiezza).Substring(0, ampiezza);
                     
                     if(sottostr.Contains(((char)127).ToString()))
                     {
                         ampiezza = 25;
-                        sottostr = this.mTicket.PadRight(ampiezza).Substring(0, ampiezza);
+                        sottostr = residuo.PadRight(ampiezza).Substring(0, ampiezza);
                     }
 
                     ritorno.Add(sottostr);
-                    this.mTicket = this.mTicket.Remove(0, Math.Min(ampiezza, this.mTicket.Length));
-                    if (string.IsNullOrEmpty(this.mTicket))
+                    residuo = residuo.Remove(0, Math.Min(ampiezza, residuo.Length));
+                    if (string.IsNullOrEmpty(residuo))
                     {
                         s = false;
                     }
