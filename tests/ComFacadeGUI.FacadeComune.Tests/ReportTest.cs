@@ -97,11 +97,11 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			Assert.Equal(new[] { "11894", "16834", "Portrait" }, new[] { "CustomWidth", "CustomHeight", "Orientation" }.Select(p => (string)tabulato.Element("Layout").Element(p)));
 			string[] sezioni = tabulato.Element("Sections").Elements("Section").Select(s => (string)s.Element("Name")).ToArray();
 			Assert.Equal(new[] { "Dettagli", "Intestazione documento", "Piè di documento", "Intestazione pagina", "Piè di pagina", "Intestazione gruppo 1", "Piè di gruppo 1" }, sezioni);
-			// subtotali nell'intestazione del gruppo (sezione 5), totali generali nel piè di documento (sezione 2)
+			// subtotali nel piè del gruppo (sezione 6), totali generali nel piè di documento (sezione 2)
 			Assert.Equal("Sum(Importo)", Testo(tabulato, "SubTot0"));
 			Assert.Equal("Avg(Quantita)", Testo(tabulato, "SubTot1"));
 			Assert.Equal("Sum(Importo)", Testo(tabulato, "SubTotGenImporto"));
-			Assert.Equal("5", (string)tabulato.Descendants("Field").Single(f => (string)f.Element("Name") == "SubTot0").Element("Section"));
+			Assert.Equal("6", (string)tabulato.Descendants("Field").Single(f => (string)f.Element("Name") == "SubTot0").Element("Section"));
 			Assert.Equal("2", (string)tabulato.Descendants("Field").Single(f => (string)f.Element("Name") == "SubTotGenImporto").Element("Section"));
 
 			string impostazioni = Ordini().Impostazioni;
@@ -126,11 +126,11 @@ namespace ComFacadeGUI.FacadeComune.Tests
 				Assert.Contains(6.25m.ToString("N"), pagina);
 			}
 
-			// gruppi nell'ordine delle righe (senza ordinamento), subtotali in testa al gruppo, totale in fondo
+			// gruppi nell'ordine delle righe (senza ordinamento), subtotali in fondo al gruppo, totale in fondo
 			string testo = Esporta(vs, TipoEsportazione.Testo);
 			Assert.Contains(testo.Split('\n'), r => r.Contains("Nord") && r.Contains("Penna") && r.Contains(2.5m.ToString("N")));
-			int[] posizioni = { testo.IndexOf("Vendite"), testo.IndexOf("Zona"), testo.IndexOf(1.25m.ToString("N")), testo.IndexOf("Gomma"),
-				testo.IndexOf(6.25m.ToString("N")), testo.IndexOf("Penna"), testo.IndexOf(7.5m.ToString("N")), testo.IndexOf("Pagina 1 di 1") };
+			int[] posizioni = { testo.IndexOf("Vendite"), testo.IndexOf("Zona"), testo.IndexOf("Gomma"), testo.IndexOf("Penna"),
+				testo.IndexOf("Città"), testo.IndexOf(6.25m.ToString("N")), testo.IndexOf(7.5m.ToString("N")), testo.IndexOf("Pagina 1 di 1") };
 			Assert.Equal(posizioni.OrderBy(p => p), posizioni);
 			Assert.DoesNotContain(-1, posizioni);
 

@@ -1117,7 +1117,9 @@ namespace ComFacadeGUI.FacadeComune
 
                 if (!string.IsNullOrEmpty(colonnaRottura))
                 {
-                  gruppoFooter = report.Groups[colonnaRottura].SectionHeader;
+                  gruppoFooter = report.Groups[colonnaRottura].SectionFooter;
+                  gruppoFooter.Visible = true;
+                  gruppoFooter.Height = 500;
                   C1.C1Report.Field field = gruppoFooter.Fields.Add("TitoloSubTot" + contatore, title, posizioneLeft, double.Parse("0"), larghezza, 240d);
                   field.Align = FieldAlignEnum.RightCenter;
                   field.Calculated = false;
@@ -1528,8 +1530,8 @@ namespace ComFacadeGUI.FacadeComune
 
               PageSettings ps = new PageSettings();
               ps.PaperSize = new PaperSize(PaperKind.Custom.ToString(),
-                (int)TwipsToPollici((int)campoRTF.Width) * 100 - MaxColLayoutTabellare,
-                (int)TwipsToPollici((int)campoRTF.Height) * 100 - MaxColLayoutTabellare);
+                (int)(TwipsToPollici((int)campoRTF.Width) * 100) - MaxColLayoutTabellare,
+                (int)(TwipsToPollici((int)campoRTF.Height) * 100) - MaxColLayoutTabellare);
               ps.Margins.Left = ps.Margins.Right = 0;
               ps.Margins.Bottom = ps.Margins.Top = ps.Margins.Left;
 
@@ -1546,7 +1548,7 @@ namespace ComFacadeGUI.FacadeComune
                 listaLarghezzeColonne = new Dictionary<string, int>(dataView.Table.Columns.Count);
                 foreach (DataColumn dataColumn in dataView.Table.Columns)
                 {
-                  listaLarghezzeColonne.Add(dataColumn.ColumnName, DistanzaTraCampi);
+                  listaLarghezzeColonne.Add(dataColumn.ColumnName, LarghezzaColonneStandard);
                 }
               }
 
@@ -1571,7 +1573,12 @@ namespace ComFacadeGUI.FacadeComune
                 C1.C1Report.Field field;
                 if (dataColumn.ColumnName != "XOID")
                 {
-                  int larghezzaColonna = PixelToTwips(listaLarghezzeColonne[dataColumn.ColumnName]);
+                  int larghezzaPixel;
+                  if (!listaLarghezzeColonne.TryGetValue(dataColumn.ColumnName, out larghezzaPixel))
+                  {
+                    continue;
+                  }
+                  int larghezzaColonna = PixelToTwips(larghezzaPixel);
                   if ((left + larghezzaColonna) > report.Layout.Width)
                   {
                     break;
