@@ -59,6 +59,10 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			Assert.Equal(1, valore.Appuntamenti.Rows.Count);
 			Assert.Equal("Controllo", ((DtAppuntamentiRow)valore.Appuntamenti.Rows[0]).Titolo);
 			Assert.Equal(lunedi.AddDays(14), valore.DataFine);
+
+			// cancellazione di un appuntamento solo, dalla sua riga
+			ValorePlanning.AggiornaValore(valore, Viaggia(new ValorePlanning(new ValoreRiga(null, 5), TipoValorePlanning.CancellaAppuntamento)));
+			Assert.Equal(0, valore.Appuntamenti.Rows.Count);
 		}
 
 		[Fact]

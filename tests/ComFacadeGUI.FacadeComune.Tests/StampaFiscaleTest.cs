@@ -182,6 +182,11 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			Assert.Equal(1, esito.NumeroScontrino);
 			InOrdine(Giornale("ResoAxon"), "InizioNotaDiCredito(12; 4.00)", "Reso(Quaderno; 1; 4.00; 1; 4.00; ; 22.00; )",
 				"StampaPagamento(0.00; Contanti; ; 0.00)", "FineStampaFiscale()");
+
+			// Ditron: lo sconto del documento si ripartisce sulle righe rese
+			Manager().Stampa(Documento(Stampante("Ditron", Tipo.RegCassaDitron, true),
+				Testata("IsReso", true, "TotaleDocumento", 4m, "Sconto", 1m, "Ricevuto", 3m), Articoli("Quaderno", 1, 4m, 0m, true)));
+			InOrdine(Giornale("Ditron"), "ResoDocumentoCommerciale(" + Riferimento + ")", "StampaRigaArticolo(Quaderno; 1; 3.00; 1; 3.00; 0.00; )");
 		}
 
 		[Fact]
@@ -196,6 +201,13 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			InOrdine(Giornale("Annullo"), "AnnulloDocumentoCommerciale(" + Riferimento + ")", "Reso(Quaderno; 1; 4.00; 1; 4.00; 22.00; )",
 				"StampaSubtotale()", "StampaModificatore(Sconto; 1.00; ; )", "StampaPagamento(0.00; Contanti; ; 0.00)", "ChiudiScontrino(False)");
 			Assert.Equal(1, esito.NumeroScontrino);
+
+			// Custom: anche il servizio del documento di origine si annulla, e il pagamento lo comprende
+			ValoreStampa annulloCustom = Documento(Stampante("AnnulloCustom", Tipo.FiscaleCustom, true),
+				Testata("TotaleDocumento", 4m, "Servizio", 1m, "Ricevuto", 5m), Articoli("Quaderno", 1, 4m, 0m, false));
+			annulloCustom.TipoDocFiscale = TipoDocumentoFiscale.AnnulloRT;
+			Manager().Stampa(annulloCustom);
+			InOrdine(Giornale("AnnulloCustom"), "StampaModificatore(Costo; 1.00; ; )", "StampaPagamento(5.00; Contanti; ; 0.00)");
 		}
 
 		[Theory]
@@ -381,6 +393,32 @@ namespace ComFacadeGUI.FacadeComune.Tests
 
 			InOrdine(Giornale("Storno"), "StampaRigaArticolo(Penna; 1; 1.50; 2; 3.00; 22.00; )", "StornaRigaArticolo(STORNO REPARTO 1; 1; 1.50; 1; 1.50; 22.00; ; Penna)",
 				"StampaSubtotale()", "StampaPagamento(1.50; Contanti; ; 1.50)", "ChiudiScontrino(True)");
+		}
+
+		[Fact]
+		public void RigheConMaggiorazioneStornoDiRepartoEUnitaDiMisuraMancante()
+		{
+			// la maggiorazione di riga aumenta il totale dato al subtotale
+			Manager().Stampa(Documento(Stampante("Maggiorazione", Tipo.StampantePosNet, false),
+				Testata("TotaleDocumento", 3.5m, "TotaleDaPagare", 3.5m, "Ricevuto", 3.5m), Articoli("Penna", 2, 1.5m, -0.5m, false)));
+			InOrdine(Giornale("Maggiorazione"), "StampaSubtotale(3.50)");
+
+			// Daisy: lo storno del reparto si applica una volta sola
+			TableFacade storni = new TableFacade(Tabella("Descrizione RepartoFiscale Importo AliquotaIva.{Percentuale,Natura}"), null, "StornoPagamento", "", "");
+			Riga(storni.Tabella, "Descrizione", "Storno", "RepartoFiscale", 1, "Importo", 2m, "AliquotaIva.Percentuale", 22m, "AliquotaIva.Natura", "");
+			Manager().Stampa(Documento(Stampante("StornoDaisy", Tipo.DaisyPerfectM, false), Testata("TotaleDocumento", 5m, "TotaleDaPagare", 5m, "Ricevuto", 5m),
+				Articoli("Penna", 1, 3m, 0m, false, "Quaderno", 1, 4m, 0m, false), storni));
+			InOrdine(Giornale("StornoDaisy"), "StampaRigaArticolo(Penna; 1; 3.00; 1; 3.00; 22.00; ; ; 2.00)", "StampaRigaArticolo(Quaderno; 1; 4.00; 1; 4.00; 22.00; ; ; 0.00)");
+
+			// riga venduta a peso senza unità di misura
+			TableFacade articoli = Articoli("Mele", 1, 3m, 0m, false);
+			DataRow mele = articoli.Tabella.Rows[0];
+			mele["QuantitaUM"] = 0.5m;
+			mele["PrezzoUnitarioNoUM"] = 6m;
+			mele["UDMPrimaria.Nome"] = DBNull.Value;
+			Assert.Equal(ValoreEsito.Ok, Manager().Stampa(Documento(Stampante("Peso", Tipo.FiscaleEpsonFP90, true),
+				Testata("TotaleDocumento", 3m, "TotaleDaPagare", 3m, "Ricevuto", 3m), articoli)).Esito);
+			InOrdine(Giornale("Peso"), "StampaRigaArticolo(Mele; 1; 3.00; 1; 3.00; 22.00; )");
 		}
 
 		[Fact]
