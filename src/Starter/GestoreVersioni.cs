@@ -8,7 +8,7 @@ using System.Diagnostics;
 using frwsys;
 using frwsys.Predesk;
 using System.Net;
-using Compressione.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using ComFacadeGUI.FacadeComune.Protocollo;
 
 namespace ComFacadeGUI.Starter
@@ -181,7 +181,7 @@ namespace ComFacadeGUI.Starter
                 MemoryStream ms = new MemoryStream();
 
                 ZipOutputStream s = new ZipOutputStream(ms); //choose the compression algo
-                s.SetLevel(Compressione.Zip.Compression.Deflater.DEFAULT_COMPRESSION);
+                s.SetLevel(ICSharpCode.SharpZipLib.Zip.Compression.Deflater.DEFAULT_COMPRESSION);
 
                 byte[] data = null;
                 foreach (string fileName in fileRichiesti)
@@ -312,7 +312,7 @@ namespace ComFacadeGUI.Starter
                 MemoryStream ms = new MemoryStream();
 
                 ZipOutputStream s = new ZipOutputStream(ms); //definisce il tipo di compressione
-                s.SetLevel(Compressione.Zip.Compression.Deflater.DEFAULT_COMPRESSION);
+                s.SetLevel(ICSharpCode.SharpZipLib.Zip.Compression.Deflater.DEFAULT_COMPRESSION);
 
                 Trace.WriteLineIf(Diagnostica.traceSwitch.TraceVerbose, "GetAssemblyClientStart 1");
                 string[] filesDaScaricare = Directory.GetFiles(dirDataCenter);
