@@ -1,5 +1,5 @@
 // Sostituto della libreria frwsys del produttore (non disponibile): classificazione del testo digitato
-// sul tastierino POS. Arriva con l'issue "GUI protocol and value classes: build and jobs" (issue 3).
+// sul tastierino POS.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
