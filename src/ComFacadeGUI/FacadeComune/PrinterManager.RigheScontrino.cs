@@ -11,31 +11,30 @@ namespace ComFacadeGUI.FacadeComune {
     {
         private decimal StampaInternaRigheScontrino(IStampanteFiscale stampante, bool usaModelloDocumento, bool isAttivaGestioneReparti, DataRow rigaTestata, TableFacade tfElementi, TableFacade tfScorporo, TableFacade tfStorni, ImpostazioniStampante impostazioniStampante, string stringaValuta, out DataTable dtRigheDaStornare, out DataTable dtRigheReso)
         {
-            bool flag1 = impostazioniStampante.IsRegistratoreTelematico;
-            decimal num = 0M;
-            int num2 = -1;
-            decimal num3 = 0M;
-            bool flag2 = false;
+            decimal totale = 0M;
+            int repartoPrimaRiga = -1;
+            decimal aliquotaPrimaRiga = 0M;
+            bool isRigaVenditaStampata = false;
             TipoOrdinamentoRigheConto ordinamentoRigheConto = impostazioniStampante.OrdinamentoRigheConto;
             bool isOrdinamentoDiscendente = impostazioniStampante.IsOrdinamentoDiscendente;
             bool isStampaRigaAggiuntivaScontrino = impostazioniStampante.IsStampaRigaAggiuntivaScontrino;
             FormatoDescrizioneRigaScontrino formatoRigaScontrino = impostazioniStampante.FormatoRigaScontrino;
-            FormatoDescrizioneRigaScontrino riaAggiuntivaScontrino = impostazioniStampante.FormatoRigaAggiuntivaScontrino;
+            FormatoDescrizioneRigaScontrino formatoRigaAggiuntiva = impostazioniStampante.FormatoRigaAggiuntivaScontrino;
             bool isStampaComponenti = impostazioniStampante.IsStampaComponenti;
             bool isStampaDettaglioRiepilogativa = impostazioniStampante.IsStampaDettaglioRiepilogativa;
-            bool flag3 = !impostazioniStampante.IsStampaStorniComeSconti && impostazioniStampante.StorniPerRiga && (tfStorni != null && tfStorni.Tabella.Rows.Count > 0);
-            Dictionary<int, decimal> dictionary = new Dictionary<int, decimal>();
+            bool isStorniPerRiga = !impostazioniStampante.IsStampaStorniComeSconti && impostazioniStampante.StorniPerRiga && (tfStorni != null && tfStorni.Tabella.Rows.Count > 0);
+            Dictionary<int, decimal> storniPerReparto = new Dictionary<int, decimal>();
             if (stampante is StampanteDaisy)
             {
-                flag3 = tfStorni != null && tfStorni.Tabella.Rows.Count > 0;
-                if (flag3)
+                isStorniPerRiga = tfStorni != null && tfStorni.Tabella.Rows.Count > 0;
+                if (isStorniPerRiga)
                 {
                     foreach (DataRow row in tfStorni.Tabella.Rows)
                     {
-                        int key = (int)row["RepartoFiscale"];
-                        if (!dictionary.ContainsKey(key))
-                            dictionary.Add(key, Decimal.Zero);
-                        dictionary[key] += (decimal)row["Importo"];
+                        int repartoFiscale = (int)row["RepartoFiscale"];
+                        if (!storniPerReparto.ContainsKey(repartoFiscale))
+                            storniPerReparto.Add(repartoFiscale, Decimal.Zero);
+                        storniPerReparto[repartoFiscale] += (decimal)row["Importo"];
                     }
                     tfStorni.Tabella.Clear();
                 }
@@ -51,236 +50,236 @@ namespace ComFacadeGUI.FacadeComune {
                 if (!usaModelloDocumento)
                 {
                     DataView dataView = new DataView(tfElementi.Tabella);
-                    string str1 = string.Empty;
+                    string colonnaOrdinamento = string.Empty;
                     switch (ordinamentoRigheConto)
                     {
                         case TipoOrdinamentoRigheConto.Codice:
-                            str1 = "Nome";
+                            colonnaOrdinamento = "Nome";
                             break;
                         case TipoOrdinamentoRigheConto.Descrizione:
-                            str1 = "Descrizione";
+                            colonnaOrdinamento = "Descrizione";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaArticoloNome:
-                            str1 = "CategoriaArticolo.Nome";
+                            colonnaOrdinamento = "CategoriaArticolo.Nome";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaArticoloDescrizione:
-                            str1 = "CategoriaArticolo.Descrizione";
+                            colonnaOrdinamento = "CategoriaArticolo.Descrizione";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaArticoloOrdine:
-                            str1 = "CategoriaArticolo.Ordine";
+                            colonnaOrdinamento = "CategoriaArticolo.Ordine";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaRadiceNome:
-                            str1 = "CategoriaArticoloRadice.Nome";
+                            colonnaOrdinamento = "CategoriaArticoloRadice.Nome";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaRadiceDescrizione:
-                            str1 = "CategoriaArticoloRadice.Descrizione";
+                            colonnaOrdinamento = "CategoriaArticoloRadice.Descrizione";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaRadiceOrdine:
-                            str1 = "CategoriaArticoloRadice.Ordine";
+                            colonnaOrdinamento = "CategoriaArticoloRadice.Ordine";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaStatisticaCodice:
-                            str1 = "CategoriaStatisticaArticolo.Codice";
+                            colonnaOrdinamento = "CategoriaStatisticaArticolo.Codice";
                             break;
                         case TipoOrdinamentoRigheConto.CategoriaStatisticaDescrizione:
-                            str1 = "CategoriaStatisticaArticolo.Descrizione";
+                            colonnaOrdinamento = "CategoriaStatisticaArticolo.Descrizione";
                             break;
                         case TipoOrdinamentoRigheConto.AliquotaIvaCodice:
-                            str1 = "AliquotaIva.Nome";
+                            colonnaOrdinamento = "AliquotaIva.Nome";
                             break;
                         case TipoOrdinamentoRigheConto.AliquotaIvaPercentuale:
-                            str1 = "AliquotaIva.Percentuale";
+                            colonnaOrdinamento = "AliquotaIva.Percentuale";
                             break;
                         case TipoOrdinamentoRigheConto.PrezzoTotale:
-                            str1 = "TotaleDiRiga";
+                            colonnaOrdinamento = "TotaleDiRiga";
                             break;
                         case TipoOrdinamentoRigheConto.NumeroPezzi:
-                            str1 = "Quantita";
+                            colonnaOrdinamento = "Quantita";
                             break;
                     }
-                    if (!string.IsNullOrEmpty(str1))
+                    if (!string.IsNullOrEmpty(colonnaOrdinamento))
                     {
-                        dataView.Sort = str1;
-                        if (!string.IsNullOrEmpty(str1) & isOrdinamentoDiscendente)
+                        dataView.Sort = colonnaOrdinamento;
+                        if (!string.IsNullOrEmpty(colonnaOrdinamento) & isOrdinamentoDiscendente)
                             dataView.Sort += " DESC";
                     }
-                    List<string> stringList = new List<string>();
+                    List<string> noteDaStampare = new List<string>();
                     foreach (DataRowView rowView in dataView)
                     {
                         DataRow row = rowView.Row;
-                        int num4 = 1;
+                        int quantita = 1;
                         if (row["Quantita"] != null && row["Quantita"] != DBNull.Value)
-                            num4 = (int)row["Quantita"];
-                        bool flag4 = false;
+                            quantita = (int)row["Quantita"];
+                        bool isReso = false;
                         if (row["IsReso"] != null && row["IsReso"] != DBNull.Value)
-                            flag4 = (bool)row["IsReso"];
-                        if (num4 < 0)
+                            isReso = (bool)row["IsReso"];
+                        if (quantita < 0)
                         {
-                            DataRow dataRow = dtRigheDaStornare.NewRow();
-                            dataRow.ItemArray = row.ItemArray;
-                            dtRigheDaStornare.Rows.Add(dataRow);
+                            DataRow rigaDaStornare = dtRigheDaStornare.NewRow();
+                            rigaDaStornare.ItemArray = row.ItemArray;
+                            dtRigheDaStornare.Rows.Add(rigaDaStornare);
                         }
                         else
                         {
-                            if (flag4 && (impostazioniStampante.IsRegistratoreTelematico || impostazioniStampante.ResoArticoloComeSconto))
+                            if (isReso && (impostazioniStampante.IsRegistratoreTelematico || impostazioniStampante.ResoArticoloComeSconto))
                             {
                                 if (impostazioniStampante.ResoArticoloComeSconto)
                                     continue;
-                                DataRow dataRow = dtRigheReso.NewRow();
-                                dataRow.ItemArray = row.ItemArray;
-                                dtRigheReso.Rows.Add(dataRow);
+                                DataRow rigaReso = dtRigheReso.NewRow();
+                                rigaReso.ItemArray = row.ItemArray;
+                                dtRigheReso.Rows.Add(rigaReso);
                                 continue;
                             }
-                            string riaAggiuntivaVendita1 = null;
-                            string str2 = GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out riaAggiuntivaVendita1);
-                            decimal num5 = 0M;
+                            string rigaAggiuntivaVendita = null;
+                            string descrizioneVendita = GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out rigaAggiuntivaVendita);
+                            decimal prezzoUnitario = 0M;
                             if (row["PrezzoUnitario"] != DBNull.Value)
-                                num5 = (decimal)row["PrezzoUnitario"];
-                            int num6 = 1;
+                                prezzoUnitario = (decimal)row["PrezzoUnitario"];
+                            int reparto = 1;
                             if (row["RepartoStampaFiscale"] != null && row["RepartoStampaFiscale"] != DBNull.Value)
-                                num6 = (int)row["RepartoStampaFiscale"];
-                            decimal num7 = 0M;
+                                reparto = (int)row["RepartoStampaFiscale"];
+                            decimal totaleRiga = 0M;
                             if (row["TotaleDiRiga"] != DBNull.Value)
-                                num7 = (decimal)row["TotaleDiRiga"];
-                            decimal num8 = 0M;
+                                totaleRiga = (decimal)row["TotaleDiRiga"];
+                            decimal aliquotaIva = 0M;
                             if (row["AliquotaIva.Percentuale"] != null && row["AliquotaIva.Percentuale"] != DBNull.Value)
-                                num8 = (decimal)row["AliquotaIva.Percentuale"];
-                            string str3 = string.Empty;
+                                aliquotaIva = (decimal)row["AliquotaIva.Percentuale"];
+                            string natura = string.Empty;
                             if (row["AliquotaIva.Natura"] != null && row["AliquotaIva.Natura"] != DBNull.Value)
-                                str3 = GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
-                            string str4 = string.Empty;
+                                natura = GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
+                            string causaleSconto = string.Empty;
                             if (row["CausaleSconto"] != null && row["CausaleSconto"] != DBNull.Value)
-                                str4 = (string)row["CausaleSconto"];
-                            string str5 = string.Empty;
+                                causaleSconto = (string)row["CausaleSconto"];
+                            string nomePromozione = string.Empty;
                             if (row.Table.Columns.Contains("Promozione.Nome") && row["Promozione.Nome"] != null && row["Promozione.Nome"] != DBNull.Value)
-                                str5 = (string)row["Promozione.Nome"];
-                            decimal num9 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num5, 2);
-                            decimal num10 = 0M;
-                            object obj = row["Sconto"];
-                            decimal num11 = 0M;
-                            bool flag5 = false;
+                                nomePromozione = (string)row["Promozione.Nome"];
+                            decimal prezzo = frwsys.Arrotondamenti.ArrotondamentoMatematico(prezzoUnitario, 2);
+                            decimal importoRiga = 0M;
+                            object scontoObj = row["Sconto"];
+                            decimal scontoRiga = 0M;
+                            bool isNota = false;
                             if (row.Table.Columns.Contains("TipoVoce") && row["TipoVoce"] != null && row["TipoVoce"] != DBNull.Value)
-                                flag5 = row["TipoVoce"].ToString().Equals("Nota");
-                            string str6 = (string)row["Descrizione"];
-                            if (num7 == Decimal.Zero && !stampante.IsGestisceRigheVenditaZero)
+                                isNota = row["TipoVoce"].ToString().Equals("Nota");
+                            string testoNota = (string)row["Descrizione"];
+                            if (totaleRiga == Decimal.Zero && !stampante.IsGestisceRigheVenditaZero)
                             {
-                                flag5 = true;
-                                string str8 = num7.ToString("N").PadLeft(6);
-                                int num12 = stampante.NumeroColonne - str2.Length - str8.Length;
-                                str6 = str2 + (num12 > 0 ? new string(' ', num12) : string.Empty) + str8;
+                                isNota = true;
+                                string importoFormattato = totaleRiga.ToString("N").PadLeft(6);
+                                int numeroSpazi = stampante.NumeroColonne - descrizioneVendita.Length - importoFormattato.Length;
+                                testoNota = descrizioneVendita + (numeroSpazi > 0 ? new string(' ', numeroSpazi) : string.Empty) + importoFormattato;
                             }
-                            if (flag5)
+                            if (isNota)
                             {
-                                if (!flag2)
-                                    stringList.Add(str6);
+                                if (!isRigaVenditaStampata)
+                                    noteDaStampare.Add(testoNota);
                                 else
                                 {
                                     bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                     stampante.IsLanciaEccezioneInErrore = false;
-                                    this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, str6, true);
+                                    this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, testoNota, true);
                                     stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                 }
                             }
                             else
                             {
-                                if (obj != null && obj != DBNull.Value && (decimal)obj != Decimal.Zero)
-                                    num11 = frwsys.Arrotondamenti.ArrotondamentoMatematico((decimal)obj, 2);
-                                if (num2 == -1)
+                                if (scontoObj != null && scontoObj != DBNull.Value && (decimal)scontoObj != Decimal.Zero)
+                                    scontoRiga = frwsys.Arrotondamenti.ArrotondamentoMatematico((decimal)scontoObj, 2);
+                                if (repartoPrimaRiga == -1)
                                 {
-                                    num2 = num6;
-                                    num3 = num8;
+                                    repartoPrimaRiga = reparto;
+                                    aliquotaPrimaRiga = aliquotaIva;
                                 }
-                                string str7 = row["UDMPrimaria.Nome"] != DBNull.Value ? (string)row["UDMPrimaria.Nome"] : string.Empty;
-                                decimal num13 = num7 * 100M - Math.Truncate(num7 * 100M);
-                                if (num4 == 1 && string.Compare(str7, "pz", true) != 0 && (num13 == Decimal.Zero && !Decimal.Equals(num9, num7 + num11)))
-                                    num9 = num7 + num11;
-                                else if (string.Compare(str7, "pz", true) == 0 && !Decimal.Equals(num9 * (Decimal)num4, num7 + num11))
+                                string unitaMisura = row["UDMPrimaria.Nome"] != DBNull.Value ? (string)row["UDMPrimaria.Nome"] : string.Empty;
+                                decimal frazioneCentesimi = totaleRiga * 100M - Math.Truncate(totaleRiga * 100M);
+                                if (quantita == 1 && string.Compare(unitaMisura, "pz", true) != 0 && (frazioneCentesimi == Decimal.Zero && !Decimal.Equals(prezzo, totaleRiga + scontoRiga)))
+                                    prezzo = totaleRiga + scontoRiga;
+                                else if (string.Compare(unitaMisura, "pz", true) == 0 && !Decimal.Equals(prezzo * quantita, totaleRiga + scontoRiga))
                                 {
-                                    num9 = num7 + num11;
-                                    str2 = num4.ToString("#0") + " X " + str2;
-                                    num4 = 1;
+                                    prezzo = totaleRiga + scontoRiga;
+                                    descrizioneVendita = quantita.ToString("#0") + " X " + descrizioneVendita;
+                                    quantita = 1;
                                 }
                                 if (isStampaRigaAggiuntivaScontrino)
                                 {
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
-                                        riaAggiuntivaVendita1 += "\r\n";
-                                    string riaAggiuntivaVendita2;
-                                    riaAggiuntivaVendita1 += GetDescrizioneVendita(row, riaAggiuntivaScontrino, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out riaAggiuntivaVendita2);
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita2))
-                                        riaAggiuntivaVendita1 = riaAggiuntivaVendita1 + "\r\n" + riaAggiuntivaVendita2;
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
+                                        rigaAggiuntivaVendita += "\r\n";
+                                    string descrizioneLungaAggiuntiva;
+                                    rigaAggiuntivaVendita += GetDescrizioneVendita(row, formatoRigaAggiuntiva, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out descrizioneLungaAggiuntiva);
+                                    if (!string.IsNullOrEmpty(descrizioneLungaAggiuntiva))
+                                        rigaAggiuntivaVendita = rigaAggiuntivaVendita + "\r\n" + descrizioneLungaAggiuntiva;
                                 }
                                 else
-                                    riaAggiuntivaVendita1 = string.Empty;
-                                bool flag6 = false;
-                                bool flag7 = false;
+                                    rigaAggiuntivaVendita = string.Empty;
+                                bool isAbbuonoTotale = false;
+                                bool isAbbuonoNettoIva = false;
                                 if (row["IsAbbuonoTotale"] != null && row["IsAbbuonoTotale"] != DBNull.Value)
-                                    flag6 = (bool)row["IsAbbuonoTotale"];
+                                    isAbbuonoTotale = (bool)row["IsAbbuonoTotale"];
                                 if (row["IsAbbuonoNettoIVA"] != null && row["IsAbbuonoNettoIVA"] != DBNull.Value)
-                                    flag7 = (bool)row["IsAbbuonoNettoIVA"];
-                                if (flag6 | flag7)
+                                    isAbbuonoNettoIva = (bool)row["IsAbbuonoNettoIVA"];
+                                if (isAbbuonoTotale | isAbbuonoNettoIva)
                                 {
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
-                                        riaAggiuntivaVendita1 += "\r\n";
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
+                                        rigaAggiuntivaVendita += "\r\n";
                                     isStampaRigaAggiuntivaScontrino = true;
-                                    riaAggiuntivaVendita1 += MultilinguaAsm.GetRisorsa("DescrizioneArticoloAbbuono", this.mLingua);
+                                    rigaAggiuntivaVendita += MultilinguaAsm.GetRisorsa("DescrizioneArticoloAbbuono", this.mLingua);
                                 }
-                                if (!flag4)
+                                if (!isReso)
                                 {
-                                    for (int index = 0; index < num4; ++index)
+                                    for (int index = 0; index < quantita; ++index)
                                     {
-                                        num += num9;
-                                        num10 += num9;
+                                        totale += prezzo;
+                                        importoRiga += prezzo;
                                     }
                                     if (stampante is StampanteAxon)
                                     {
-                                        if (flag3)
+                                        if (isStorniPerRiga)
                                         {
-                                            for (int index = 0; index < num4; ++index)
-                                                (stampante as RegCassaMicrelec).StampaRigaArticolo(str2, num6, num9, 1, num9, string.Empty, num8, str3);
+                                            for (int index = 0; index < quantita; ++index)
+                                                (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, string.Empty, aliquotaIva, natura);
                                         }
                                         else
-                                            (stampante as RegCassaMicrelec).StampaRigaArticolo(str2, num6, num9, num4, num10, string.Empty, num8, str3);
+                                            (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, string.Empty, aliquotaIva, natura);
                                     }
                                     else if (stampante is RegCassaMicrelec)
                                     {
-                                        if (flag3)
+                                        if (isStorniPerRiga)
                                         {
-                                            for (int index = 0; index < num4; ++index)
-                                                (stampante as RegCassaMicrelec).StampaRigaArticolo(str2, num6, num9, 1, num9, riaAggiuntivaVendita1, num8, str3);
+                                            for (int index = 0; index < quantita; ++index)
+                                                (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, rigaAggiuntivaVendita, aliquotaIva, natura);
                                         }
                                         else
-                                            (stampante as RegCassaMicrelec).StampaRigaArticolo(str2, num6, num9, num4, num10, riaAggiuntivaVendita1, num8, str3);
-                                        riaAggiuntivaVendita1 = string.Empty;
+                                            (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, rigaAggiuntivaVendita, aliquotaIva, natura);
+                                        rigaAggiuntivaVendita = string.Empty;
                                     }
                                     else if (stampante is StampanteFiscaleGenerica)
                                     {
-                                        decimal num12 = num10 - num11;
-                                        if (flag3)
+                                        decimal totaleNetto = importoRiga - scontoRiga;
+                                        if (isStorniPerRiga)
                                         {
-                                            for (int index = 0; index < num4; ++index)
-                                                ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(str2, num6, num9, 1, num9, num8, str3, num12);
+                                            for (int index = 0; index < quantita; ++index)
+                                                ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, aliquotaIva, natura, totaleNetto);
                                         }
                                         else
-                                            ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(str2, num6, num9, num4, num10, num8, str3, num12);
+                                            ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, aliquotaIva, natura, totaleNetto);
                                     }
                                     else if (stampante is StampanteDaisy)
                                     {
-                                        if (flag3 && dictionary.ContainsKey(num6))
+                                        if (isStorniPerRiga && storniPerReparto.ContainsKey(reparto))
                                         {
-                                            decimal num12 = dictionary[num6];
-                                            if (num10 - num11 > num12)
+                                            decimal importoStorniReparto = storniPerReparto[reparto];
+                                            if (importoRiga - scontoRiga > importoStorniReparto)
                                             {
-                                                num11 += num12;
-                                                dictionary[num6] = Decimal.Zero;
+                                                scontoRiga += importoStorniReparto;
+                                                storniPerReparto[reparto] = Decimal.Zero;
                                             }
                                             else
                                             {
-                                                num11 = num10;
-                                                dictionary[num6] = dictionary[num6] - num10;
+                                                scontoRiga = importoRiga;
+                                                storniPerReparto[reparto] = storniPerReparto[reparto] - importoRiga;
                                             }
                                         }
-                                        (stampante as StampanteDaisy).StampaRigaArticolo(str2, num6, num9, num4, num10, num8, str3, riaAggiuntivaVendita1, num11);
-                                        num11 = 0M;
-                                        riaAggiuntivaVendita1 = string.Empty;
+                                        (stampante as StampanteDaisy).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, aliquotaIva, natura, rigaAggiuntivaVendita, scontoRiga);
+                                        scontoRiga = 0M;
+                                        rigaAggiuntivaVendita = string.Empty;
                                     }
                                     else
                                     {
@@ -291,142 +290,142 @@ namespace ComFacadeGUI.FacadeComune {
                                             else
                                                 (stampante as StampanteCustom).StampaQuantitaVendita = true;
                                         }
-                                        if (flag3)
+                                        if (isStorniPerRiga)
                                         {
-                                            for (int index = 0; index < num4; ++index)
-                                                stampante.StampaRigaArticolo(str2, num6, num9, 1, num9, num8, str3);
+                                            for (int index = 0; index < quantita; ++index)
+                                                stampante.StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, aliquotaIva, natura);
                                         }
                                         else
-                                            stampante.StampaRigaArticolo(str2, num6, num9, num4, num10, num8, str3);
+                                            stampante.StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, aliquotaIva, natura);
                                     }
                                     this.isPrimoComandoInviato = true;
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string description in riaAggiuntivaVendita1.Split(new string[1]
+                                        foreach (string rigaAggiuntiva in rigaAggiuntivaVendita.Split(new string[1]
                                         {
             "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, false);
+                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, rigaAggiuntiva, false);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
-                                    if (num11 > Decimal.Zero)
+                                    if (scontoRiga > Decimal.Zero)
                                     {
                                         string descrizioneSconto = this.GetDescrizioneSconto(row, MultilinguaAsm.GetRisorsa("SCONTO", this.mLingua));
-                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.ScontoImporto, num6, num11, descrizioneSconto, num8, str3, string.Empty);
-                                        num -= num11;
+                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.ScontoImporto, reparto, scontoRiga, descrizioneSconto, aliquotaIva, natura, string.Empty);
+                                        totale -= scontoRiga;
                                     }
-                                    else if (num11 < Decimal.Zero)
+                                    else if (scontoRiga < Decimal.Zero)
                                     {
                                         string descrizioneSconto = this.GetDescrizioneSconto(row, MultilinguaAsm.GetRisorsa("MAGGIORAZIONE", this.mLingua));
-                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.MaggiorazioneImporto, num6, num11, descrizioneSconto, num8, str3, string.Empty);
-                                        num -= num11;
+                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.MaggiorazioneImporto, reparto, scontoRiga, descrizioneSconto, aliquotaIva, natura, string.Empty);
+                                        totale -= scontoRiga;
                                     }
-                                    if (num11 != Decimal.Zero && !string.IsNullOrEmpty(str4) && impostazioniStampante.IsStampaCausaleSconto)
+                                    if (scontoRiga != Decimal.Zero && !string.IsNullOrEmpty(causaleSconto) && impostazioniStampante.IsStampaCausaleSconto)
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string causaleSconto in str4.Split(new string[1]
+                                        foreach (string rigaCausaleSconto in causaleSconto.Split(new string[1]
                                         {
             "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            stampante.StampaDescrizioneAggiuntivaArticolo(causaleSconto);
+                                            stampante.StampaDescrizioneAggiuntivaArticolo(rigaCausaleSconto);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
-                                    if (num11 == Decimal.Zero && !string.IsNullOrEmpty(str5))
+                                    if (scontoRiga == Decimal.Zero && !string.IsNullOrEmpty(nomePromozione))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        stampante.StampaDescrizioneAggiuntivaArticolo(str5);
+                                        stampante.StampaDescrizioneAggiuntivaArticolo(nomePromozione);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
                                 }
                                 else
                                 {
-                                    for (int index = 0; index < num4; ++index)
+                                    for (int index = 0; index < quantita; ++index)
                                     {
-                                        num -= num9;
-                                        num10 += num9;
+                                        totale -= prezzo;
+                                        importoRiga += prezzo;
                                     }
-                                    if (num11 > Decimal.Zero)
+                                    if (scontoRiga > Decimal.Zero)
                                     {
-                                        num10 -= num11;
-                                        num += num11;
+                                        importoRiga -= scontoRiga;
+                                        totale += scontoRiga;
                                     }
-                                    else if (num11 < Decimal.Zero)
+                                    else if (scontoRiga < Decimal.Zero)
                                     {
-                                        num10 += num11;
-                                        num -= num11;
+                                        importoRiga += scontoRiga;
+                                        totale -= scontoRiga;
                                     }
                                     if (stampante is RegCassaMicrelec)
-                                        (stampante as RegCassaMicrelec).ResoArticolo(str2, num6, num10, 1, num10, string.Empty, num8);
+                                        (stampante as RegCassaMicrelec).ResoArticolo(descrizioneVendita, reparto, importoRiga, 1, importoRiga, string.Empty, aliquotaIva);
                                     else
                                     {
                                         if (stampante is RegElaOlivetti)
-                                            str2 = string.Format(MultilinguaAsm.GetRisorsa("RESO", this.mLingua), (object)str2);
-                                        stampante.Reso(str2, num6, num10, 1, num10, num8, str3);
+                                            descrizioneVendita = string.Format(MultilinguaAsm.GetRisorsa("RESO", this.mLingua), descrizioneVendita);
+                                        stampante.Reso(descrizioneVendita, reparto, importoRiga, 1, importoRiga, aliquotaIva, natura);
                                     }
                                     this.isPrimoComandoInviato = true;
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string description in riaAggiuntivaVendita1.Split(new string[1]
+                                        foreach (string rigaAggiuntiva in rigaAggiuntivaVendita.Split(new string[1]
                                         {
             "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, false);
+                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, rigaAggiuntiva, false);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
                                 }
-                                flag2 = true;
+                                isRigaVenditaStampata = true;
                                 if (isStampaComponenti)
                                 {
-                                    string str9 = string.Empty;
-                                    object obj2 = row["Componenti"];
-                                    if (obj2 != DBNull.Value)
-                                        str9 = (string)obj2;
-                                    if (!string.IsNullOrEmpty(str9))
+                                    string componenti = string.Empty;
+                                    object componentiObj = row["Componenti"];
+                                    if (componentiObj != DBNull.Value)
+                                        componenti = (string)componentiObj;
+                                    if (!string.IsNullOrEmpty(componenti))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string aggiuntivaArticolo in str9.Split(new string[1]
+                                        foreach (string componente in componenti.Split(new string[1]
                                         {
             "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            stampante.StampaDescrizioneAggiuntivaArticolo(aggiuntivaArticolo);
+                                            stampante.StampaDescrizioneAggiuntivaArticolo(componente);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
                                 }
                                 if (isStampaDettaglioRiepilogativa)
                                 {
-                                    string str10 = string.Empty;
-                                    object obj2 = row["RiepilogoContoSospeso"];
-                                    if (obj2 != DBNull.Value)
-                                        str10 = (string)obj2;
-                                    if (!string.IsNullOrEmpty(str10))
+                                    string riepilogoContoSospeso = string.Empty;
+                                    object riepilogoObj = row["RiepilogoContoSospeso"];
+                                    if (riepilogoObj != DBNull.Value)
+                                        riepilogoContoSospeso = (string)riepilogoObj;
+                                    if (!string.IsNullOrEmpty(riepilogoContoSospeso))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string description in str10.Split(new string[1]
+                                        foreach (string rigaRiepilogo in riepilogoContoSospeso.Split(new string[1]
                                         {
             "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, false);
+                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, rigaRiepilogo, false);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
                                 }
-                                if (stringList.Count > 0)
+                                if (noteDaStampare.Count > 0)
                                 {
-                                    foreach (string description in stringList)
+                                    foreach (string nota in noteDaStampare)
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, true);
+                                        this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, nota, true);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
-                                    stringList.Clear();
+                                    noteDaStampare.Clear();
                                 }
                             }
                         }
@@ -434,290 +433,290 @@ namespace ComFacadeGUI.FacadeComune {
                 }
                 else if (!isAttivaGestioneReparti)
                 {
-                    List<string> stringList = new List<string>();
+                    List<string> noteDaStampare = new List<string>();
                     foreach (DataRow row in tfElementi.Tabella.Rows)
                     {
-                        int num4 = (int)row["Quantita"];
-                        bool flag4 = false;
+                        int quantita = (int)row["Quantita"];
+                        bool isReso = false;
                         if (row["IsReso"] != null && row["IsReso"] != DBNull.Value)
-                            flag4 = (bool)row["IsReso"];
-                        if (num4 < 0)
+                            isReso = (bool)row["IsReso"];
+                        if (quantita < 0)
                         {
-                            DataRow dataRow = dtRigheDaStornare.NewRow();
-                            dataRow.ItemArray = row.ItemArray;
-                            dtRigheDaStornare.Rows.Add(dataRow);
+                            DataRow rigaDaStornare = dtRigheDaStornare.NewRow();
+                            rigaDaStornare.ItemArray = row.ItemArray;
+                            dtRigheDaStornare.Rows.Add(rigaDaStornare);
                         }
                         else
                         {
-                            if (flag4 && (impostazioniStampante.IsRegistratoreTelematico || impostazioniStampante.ResoArticoloComeSconto))
+                            if (isReso && (impostazioniStampante.IsRegistratoreTelematico || impostazioniStampante.ResoArticoloComeSconto))
                             {
                                 if (impostazioniStampante.ResoArticoloComeSconto)
                                     continue;
-                                DataRow dataRow = dtRigheReso.NewRow();
-                                dataRow.ItemArray = row.ItemArray;
-                                dtRigheReso.Rows.Add(dataRow);
+                                DataRow rigaReso = dtRigheReso.NewRow();
+                                rigaReso.ItemArray = row.ItemArray;
+                                dtRigheReso.Rows.Add(rigaReso);
                                 continue;
                             }
-                            string riaAggiuntivaVendita1 = null;
-                            string str1 = GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out riaAggiuntivaVendita1);
-                            decimal num5 = 0M;
+                            string rigaAggiuntivaVendita = null;
+                            string descrizioneVendita = GetDescrizioneVendita(row, formatoRigaScontrino, true, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneVendita, out rigaAggiuntivaVendita);
+                            decimal prezzoUnitario = 0M;
                             if (row["PrezzoUnitario"] != DBNull.Value)
-                                num5 = (decimal)row["PrezzoUnitario"];
-                            int num6 = (int)row["RepartoStampaFiscale"];
-                            decimal num7 = 0M;
+                                prezzoUnitario = (decimal)row["PrezzoUnitario"];
+                            int reparto = (int)row["RepartoStampaFiscale"];
+                            decimal totaleRiga = 0M;
                             if (row["TotaleDiRiga"] != DBNull.Value)
-                                num7 = (decimal)row["TotaleDiRiga"];
-                            decimal num8 = (decimal)row["AliquotaIva.Percentuale"];
-                            string str2 = string.Empty;
+                                totaleRiga = (decimal)row["TotaleDiRiga"];
+                            decimal aliquotaIva = (decimal)row["AliquotaIva.Percentuale"];
+                            string natura = string.Empty;
                             if (row["AliquotaIva.Natura"] != null && row["AliquotaIva.Natura"] != DBNull.Value)
-                                str2 = GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
-                            decimal num9 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num5, 2);
-                            decimal num10 = 0M;
-                            object obj = row["Sconto"];
-                            decimal num11 = 0M;
-                            bool flag5 = false;
-                            string str3 = string.Empty;
+                                natura = GetDescrizioneNaturaFiscale((string)row["AliquotaIva.Natura"]);
+                            decimal prezzo = frwsys.Arrotondamenti.ArrotondamentoMatematico(prezzoUnitario, 2);
+                            decimal importoRiga = 0M;
+                            object scontoObj = row["Sconto"];
+                            decimal scontoRiga = 0M;
+                            bool isNota = false;
+                            string causaleSconto = string.Empty;
                             if (row["CausaleSconto"] != null && row["CausaleSconto"] != DBNull.Value)
-                                str3 = (string)row["CausaleSconto"];
+                                causaleSconto = (string)row["CausaleSconto"];
                             if (row.Table.Columns.Contains("TipoVoce") && row["TipoVoce"] != null && row["TipoVoce"] != DBNull.Value)
-                                flag5 = row["TipoVoce"].ToString().Equals("Nota");
-                            string str4 = (string)row["Descrizione"];
-                            if (num7 == Decimal.Zero && !stampante.IsGestisceRigheVenditaZero)
+                                isNota = row["TipoVoce"].ToString().Equals("Nota");
+                            string testoNota = (string)row["Descrizione"];
+                            if (totaleRiga == Decimal.Zero && !stampante.IsGestisceRigheVenditaZero)
                             {
-                                flag5 = true;
-                                string str5 = num7.ToString("N").PadLeft(6);
-                                int num12 = stampante.NumeroColonne - str1.Length - str5.Length;
-                                str4 = str1 + (num12 > 0 ? new string(' ', num12) : string.Empty) + str5;
+                                isNota = true;
+                                string importoFormattato = totaleRiga.ToString("N").PadLeft(6);
+                                int numeroSpazi = stampante.NumeroColonne - descrizioneVendita.Length - importoFormattato.Length;
+                                testoNota = descrizioneVendita + (numeroSpazi > 0 ? new string(' ', numeroSpazi) : string.Empty) + importoFormattato;
                             }
-                            if (flag5)
+                            if (isNota)
                             {
-                                if (!flag2)
-                                    stringList.Add(str4);
+                                if (!isRigaVenditaStampata)
+                                    noteDaStampare.Add(testoNota);
                                 else
                                 {
                                     bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                     stampante.IsLanciaEccezioneInErrore = false;
-                                    foreach (string description in frwsys.Utility.SuddividiStringaInRighe(str4, stampante.NumeroColonneDescrizioneVendita))
-                                        stampante.StampaDescrizioneAggiuntivaArticolo(description);
+                                    foreach (string rigaNota in frwsys.Utility.SuddividiStringaInRighe(testoNota, stampante.NumeroColonneDescrizioneVendita))
+                                        stampante.StampaDescrizioneAggiuntivaArticolo(rigaNota);
                                     stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                 }
                             }
                             else
                             {
-                                if (obj != null && obj != DBNull.Value && (decimal)obj != Decimal.Zero)
-                                    num11 = frwsys.Arrotondamenti.ArrotondamentoMatematico((decimal)obj, 2);
-                                if (num2 == -1)
+                                if (scontoObj != null && scontoObj != DBNull.Value && (decimal)scontoObj != Decimal.Zero)
+                                    scontoRiga = frwsys.Arrotondamenti.ArrotondamentoMatematico((decimal)scontoObj, 2);
+                                if (repartoPrimaRiga == -1)
                                 {
-                                    num2 = num6;
-                                    num3 = num8;
+                                    repartoPrimaRiga = reparto;
+                                    aliquotaPrimaRiga = aliquotaIva;
                                 }
                                 if (isStampaRigaAggiuntivaScontrino)
                                 {
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
-                                        riaAggiuntivaVendita1 += "\r\n";
-                                    string riaAggiuntivaVendita2;
-                                    riaAggiuntivaVendita1 += GetDescrizioneVendita(row, riaAggiuntivaScontrino, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out riaAggiuntivaVendita2);
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita2))
-                                        riaAggiuntivaVendita1 = riaAggiuntivaVendita1 + "\r\n" + riaAggiuntivaVendita2;
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
+                                        rigaAggiuntivaVendita += "\r\n";
+                                    string descrizioneLungaAggiuntiva;
+                                    rigaAggiuntivaVendita += GetDescrizioneVendita(row, formatoRigaAggiuntiva, false, stringaValuta, this.mLingua, impostazioniStampante.IsDescrizioneAggiuntivaACapo, stampante.NumeroColonneDescrizioneAggiuntiva, out descrizioneLungaAggiuntiva);
+                                    if (!string.IsNullOrEmpty(descrizioneLungaAggiuntiva))
+                                        rigaAggiuntivaVendita = rigaAggiuntivaVendita + "\r\n" + descrizioneLungaAggiuntiva;
                                 }
-                                if (!flag4)
+                                if (!isReso)
                                 {
-                                    for (int index = 0; index < num4; ++index)
+                                    for (int index = 0; index < quantita; ++index)
                                     {
-                                        num += num9;
-                                        num10 += num9;
+                                        totale += prezzo;
+                                        importoRiga += prezzo;
                                     }
                                     if (stampante is RegCassaMicrelec)
                                     {
-                                        if (flag3)
+                                        if (isStorniPerRiga)
                                         {
-                                            for (int index = 0; index < num4; ++index)
-                                                (stampante as RegCassaMicrelec).StampaRigaArticolo(str1, num6, num9, 1, num9, string.Empty, num8, str2);
+                                            for (int index = 0; index < quantita; ++index)
+                                                (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, string.Empty, aliquotaIva, natura);
                                         }
                                         else
-                                            (stampante as RegCassaMicrelec).StampaRigaArticolo(str1, num6, num9, num4, num10, string.Empty, num8, str2);
+                                            (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, string.Empty, aliquotaIva, natura);
                                     }
                                     else if (stampante is StampanteFiscaleGenerica)
                                     {
-                                        decimal num12 = num10 - num11;
-                                        if (flag3)
+                                        decimal totaleNetto = importoRiga - scontoRiga;
+                                        if (isStorniPerRiga)
                                         {
-                                            for (int index = 0; index < num4; ++index)
-                                                ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(str1, num6, num9, 1, num9, num8, str2, num12);
+                                            for (int index = 0; index < quantita; ++index)
+                                                ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, aliquotaIva, natura, totaleNetto);
                                         }
                                         else
-                                            ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(str1, num6, num9, num4, num10, num8, str2, num12);
+                                            ((StampanteFiscaleGenerica)stampante).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, aliquotaIva, natura, totaleNetto);
                                     }
                                     else if (stampante is StampanteDaisy)
                                     {
-                                        if (flag3 && dictionary.ContainsKey(num6))
+                                        if (isStorniPerRiga && storniPerReparto.ContainsKey(reparto))
                                         {
-                                            decimal num12 = dictionary[num6];
-                                            if (num10 - num11 > num12)
-                                                num11 += num12;
+                                            decimal importoStorniReparto = storniPerReparto[reparto];
+                                            if (importoRiga - scontoRiga > importoStorniReparto)
+                                                scontoRiga += importoStorniReparto;
                                             else
                                             {
-                                                num11 = num10;
-                                                dictionary[num6] = dictionary[num6] - num10;
+                                                scontoRiga = importoRiga;
+                                                storniPerReparto[reparto] = storniPerReparto[reparto] - importoRiga;
                                             }
                                         }
-                                        (stampante as StampanteDaisy).StampaRigaArticolo(str1, num6, num9, num4, num10, num8, str2, riaAggiuntivaVendita1, num11);
-                                        num11 = 0M;
-                                        riaAggiuntivaVendita1 = string.Empty;
+                                        (stampante as StampanteDaisy).StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, aliquotaIva, natura, rigaAggiuntivaVendita, scontoRiga);
+                                        scontoRiga = 0M;
+                                        rigaAggiuntivaVendita = string.Empty;
                                     }
-                                    else if (flag3)
+                                    else if (isStorniPerRiga)
                                     {
-                                        for (int index = 0; index < num4; ++index)
-                                            stampante.StampaRigaArticolo(str1, num6, num9, 1, num9, num8, str2);
+                                        for (int index = 0; index < quantita; ++index)
+                                            stampante.StampaRigaArticolo(descrizioneVendita, reparto, prezzo, 1, prezzo, aliquotaIva, natura);
                                     }
                                     else
-                                        stampante.StampaRigaArticolo(str1, num6, num9, num4, num10, num8, str2);
+                                        stampante.StampaRigaArticolo(descrizioneVendita, reparto, prezzo, quantita, importoRiga, aliquotaIva, natura);
                                     this.isPrimoComandoInviato = true;
-                                    if (num11 > Decimal.Zero)
+                                    if (scontoRiga > Decimal.Zero)
                                     {
                                         string descrizioneSconto = this.GetDescrizioneSconto(row, MultilinguaAsm.GetRisorsa("SCONTO", this.mLingua));
-                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.ScontoImporto, num6, num11, descrizioneSconto, num8, str2, string.Empty);
-                                        num -= num11;
+                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.ScontoImporto, reparto, scontoRiga, descrizioneSconto, aliquotaIva, natura, string.Empty);
+                                        totale -= scontoRiga;
                                     }
-                                    else if (num11 < Decimal.Zero)
+                                    else if (scontoRiga < Decimal.Zero)
                                     {
                                         string descrizioneSconto = this.GetDescrizioneSconto(row, MultilinguaAsm.GetRisorsa("MAGGIORAZIONE", this.mLingua));
-                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.MaggiorazioneImporto, num6, num11, descrizioneSconto, num8, str2, string.Empty);
-                                        num -= num11;
+                                        stampante.StampaModificatoreRiga(frwStampe.Enumerazioni.Modificatori.MaggiorazioneImporto, reparto, scontoRiga, descrizioneSconto, aliquotaIva, natura, string.Empty);
+                                        totale -= scontoRiga;
                                     }
-                                    if (num11 != Decimal.Zero && !string.IsNullOrEmpty(str3) && impostazioniStampante.IsStampaCausaleSconto)
+                                    if (scontoRiga != Decimal.Zero && !string.IsNullOrEmpty(causaleSconto) && impostazioniStampante.IsStampaCausaleSconto)
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string description in str3.Split(new string[1]
+                                        foreach (string rigaCausaleSconto in causaleSconto.Split(new string[1]
                                         {
                     "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, false);
+                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, rigaCausaleSconto, false);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string description in riaAggiuntivaVendita1.Split(new string[1]
+                                        foreach (string rigaAggiuntiva in rigaAggiuntivaVendita.Split(new string[1]
                                         {
                     "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, false);
+                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, rigaAggiuntiva, false);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
                                 }
                                 else
                                 {
-                                    for (int index = 0; index < num4; ++index)
+                                    for (int index = 0; index < quantita; ++index)
                                     {
-                                        num -= num9;
-                                        num10 += num9;
+                                        totale -= prezzo;
+                                        importoRiga += prezzo;
                                     }
-                                    if (num11 > Decimal.Zero)
+                                    if (scontoRiga > Decimal.Zero)
                                     {
-                                        num10 -= num11;
-                                        num += num11;
+                                        importoRiga -= scontoRiga;
+                                        totale += scontoRiga;
                                     }
-                                    else if (num11 < Decimal.Zero)
+                                    else if (scontoRiga < Decimal.Zero)
                                     {
-                                        num10 += num11;
-                                        num -= num11;
+                                        importoRiga += scontoRiga;
+                                        totale -= scontoRiga;
                                     }
                                     if (stampante is RegCassaMicrelec)
-                                        (stampante as RegCassaMicrelec).ResoArticolo(str1, num6, num10, 1, num10, string.Empty, num8);
+                                        (stampante as RegCassaMicrelec).ResoArticolo(descrizioneVendita, reparto, importoRiga, 1, importoRiga, string.Empty, aliquotaIva);
                                     else
                                     {
                                         if (stampante is RegElaOlivetti)
-                                            str1 = string.Format(MultilinguaAsm.GetRisorsa("RESO", this.mLingua), (object)str1);
-                                        stampante.Reso(str1, num6, num10, 1, num10, num8, str2);
+                                            descrizioneVendita = string.Format(MultilinguaAsm.GetRisorsa("RESO", this.mLingua), descrizioneVendita);
+                                        stampante.Reso(descrizioneVendita, reparto, importoRiga, 1, importoRiga, aliquotaIva, natura);
                                     }
                                     this.isPrimoComandoInviato = true;
-                                    if (!string.IsNullOrEmpty(riaAggiuntivaVendita1))
+                                    if (!string.IsNullOrEmpty(rigaAggiuntivaVendita))
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        foreach (string description in riaAggiuntivaVendita1.Split(new string[1]
+                                        foreach (string rigaAggiuntiva in rigaAggiuntivaVendita.Split(new string[1]
                                         {
                     "\r\n"
                                         }, StringSplitOptions.RemoveEmptyEntries))
-                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, false);
+                                            this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, rigaAggiuntiva, false);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
                                 }
-                                if (stringList.Count > 0)
+                                if (noteDaStampare.Count > 0)
                                 {
-                                    foreach (string description in stringList)
+                                    foreach (string nota in noteDaStampare)
                                     {
                                         bool eccezioneInErrore = stampante.IsLanciaEccezioneInErrore;
                                         stampante.IsLanciaEccezioneInErrore = false;
-                                        this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, description, true);
+                                        this.StampaDescrizioneAggiuntiva(impostazioniStampante, stampante, nota, true);
                                         stampante.IsLanciaEccezioneInErrore = eccezioneInErrore;
                                     }
-                                    stringList.Clear();
+                                    noteDaStampare.Clear();
                                 }
-                                flag2 = true;
+                                isRigaVenditaStampata = true;
                             }
                         }
                     }
                 }
                 else if (tfScorporo != null)
                 {
-                    Dictionary<int, decimal> dictionary1 = new Dictionary<int, decimal>();
-                    Dictionary<int, decimal> dictionary2 = new Dictionary<int, decimal>();
-                    Dictionary<int, string> dictionary3 = new Dictionary<int, string>();
-                    bool flag4 = false;
+                    Dictionary<int, decimal> totalePerReparto = new Dictionary<int, decimal>();
+                    Dictionary<int, decimal> aliquotaPerReparto = new Dictionary<int, decimal>();
+                    Dictionary<int, string> naturaPerReparto = new Dictionary<int, string>();
+                    bool isRepartoRipetuto = false;
                     foreach (DataRow row in tfScorporo.Tabella.Rows)
                     {
-                        decimal num4 = (decimal)row["IvaPercentuale"];
-                        decimal num5 = (decimal)row["IvaEuro"];
-                        decimal num6 = (decimal)row["Imponibile"];
-                        string descrizioneNaturaFiscale = GetDescrizioneNaturaFiscale((string)row["Natura"]);
-                        decimal num7 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num6 + num5, 2);
-                        num += num7;
-                        int key = (int)row["RepartoStampaFiscale"];
-                        if (dictionary1.ContainsKey(key))
+                        decimal aliquotaIva = (decimal)row["IvaPercentuale"];
+                        decimal importoIva = (decimal)row["IvaEuro"];
+                        decimal imponibile = (decimal)row["Imponibile"];
+                        string natura = GetDescrizioneNaturaFiscale((string)row["Natura"]);
+                        decimal totaleIvato = frwsys.Arrotondamenti.ArrotondamentoMatematico(imponibile + importoIva, 2);
+                        totale += totaleIvato;
+                        int reparto = (int)row["RepartoStampaFiscale"];
+                        if (totalePerReparto.ContainsKey(reparto))
                         {
-                            flag4 = true;
-                            dictionary1[key] += num7;
+                            isRepartoRipetuto = true;
+                            totalePerReparto[reparto] += totaleIvato;
                         }
                         else
                         {
-                            dictionary1.Add(key, num7);
-                            dictionary2.Add(key, num4);
-                            dictionary3.Add(key, descrizioneNaturaFiscale);
+                            totalePerReparto.Add(reparto, totaleIvato);
+                            aliquotaPerReparto.Add(reparto, aliquotaIva);
+                            naturaPerReparto.Add(reparto, natura);
                         }
                     }
-                    if (!flag4)
+                    if (!isRepartoRipetuto)
                     {
                         foreach (DataRow row in tfScorporo.Tabella.Rows)
                         {
-                            decimal num4 = (decimal)row["IvaPercentuale"];
-                            decimal num5 = (decimal)row["IvaEuro"];
-                            decimal num6 = (decimal)row["Imponibile"];
-                            int num7 = (int)row["RepartoStampaFiscale"];
-                            string descrizioneNaturaFiscale = GetDescrizioneNaturaFiscale((string)row["Natura"]);
-                            string str1 = string.Format(MultilinguaAsm.GetRisorsa("REPARTO", this.mLingua), (object)num7);
-                            decimal num8 = frwsys.Arrotondamenti.ArrotondamentoMatematico(num6 + num5, 2);
+                            decimal aliquotaIva = (decimal)row["IvaPercentuale"];
+                            decimal importoIva = (decimal)row["IvaEuro"];
+                            decimal imponibile = (decimal)row["Imponibile"];
+                            int reparto = (int)row["RepartoStampaFiscale"];
+                            string natura = GetDescrizioneNaturaFiscale((string)row["Natura"]);
+                            string descrizioneReparto = string.Format(MultilinguaAsm.GetRisorsa("REPARTO", this.mLingua), reparto);
+                            decimal totaleIvato = frwsys.Arrotondamenti.ArrotondamentoMatematico(imponibile + importoIva, 2);
                             if (stampante is RegCassaMicrelec)
-                                (stampante as RegCassaMicrelec).StampaRigaArticolo(str1, num7, num8, 1, num8, string.Empty, num4, descrizioneNaturaFiscale);
+                                (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneReparto, reparto, totaleIvato, 1, totaleIvato, string.Empty, aliquotaIva, natura);
                             else
-                                stampante.StampaRigaArticolo(str1, num7, num8, 1, num8, num4, descrizioneNaturaFiscale);
+                                stampante.StampaRigaArticolo(descrizioneReparto, reparto, totaleIvato, 1, totaleIvato, aliquotaIva, natura);
                             this.isPrimoComandoInviato = true;
                         }
                     }
                     else
                     {
-                        foreach (KeyValuePair<int, decimal> keyValuePair in dictionary1)
+                        foreach (KeyValuePair<int, decimal> keyValuePair in totalePerReparto)
                         {
-                            string str1 = string.Format(MultilinguaAsm.GetRisorsa("REPARTO", this.mLingua), (object)keyValuePair.Key);
-                            decimal num4 = dictionary2[keyValuePair.Key];
-                            string str2 = dictionary3[keyValuePair.Key];
+                            string descrizioneReparto = string.Format(MultilinguaAsm.GetRisorsa("REPARTO", this.mLingua), keyValuePair.Key);
+                            decimal aliquotaIva = aliquotaPerReparto[keyValuePair.Key];
+                            string natura = naturaPerReparto[keyValuePair.Key];
                             if (stampante is RegCassaMicrelec)
-                                (stampante as RegCassaMicrelec).StampaRigaArticolo(str1, keyValuePair.Key, keyValuePair.Value, 1, keyValuePair.Value, string.Empty, num4, str2);
+                                (stampante as RegCassaMicrelec).StampaRigaArticolo(descrizioneReparto, keyValuePair.Key, keyValuePair.Value, 1, keyValuePair.Value, string.Empty, aliquotaIva, natura);
                             else
-                                stampante.StampaRigaArticolo(str1, keyValuePair.Key, keyValuePair.Value, 1, keyValuePair.Value, num4, str2);
+                                stampante.StampaRigaArticolo(descrizioneReparto, keyValuePair.Key, keyValuePair.Value, 1, keyValuePair.Value, aliquotaIva, natura);
                             this.isPrimoComandoInviato = true;
                         }
                     }
@@ -727,17 +726,17 @@ namespace ComFacadeGUI.FacadeComune {
             {
                 try
                 {
-                    foreach (string description in frwsys.Utility.SuddividiStringaInRighe(MultilinguaAsm.GetRisorsa("MessaggioComodato", this.mLingua), 18))
+                    foreach (string rigaComodato in frwsys.Utility.SuddividiStringaInRighe(MultilinguaAsm.GetRisorsa("MessaggioComodato", this.mLingua), 18))
                     {
-                        if (num2 == -1)
+                        if (repartoPrimaRiga == -1)
                         {
-                            num2 = 1;
-                            num3 = 0M;
+                            repartoPrimaRiga = 1;
+                            aliquotaPrimaRiga = 0M;
                         }
                         if (stampante is RegCassaMicrelec)
-                            (stampante as RegCassaMicrelec).StampaRigaArticolo(description, num2, Decimal.Zero, 1, Decimal.Zero, string.Empty, num3, string.Empty);
+                            (stampante as RegCassaMicrelec).StampaRigaArticolo(rigaComodato, repartoPrimaRiga, Decimal.Zero, 1, Decimal.Zero, string.Empty, aliquotaPrimaRiga, string.Empty);
                         else
-                            stampante.StampaRigaArticolo(description, num2, Decimal.Zero, 1, Decimal.Zero, num3, string.Empty);
+                            stampante.StampaRigaArticolo(rigaComodato, repartoPrimaRiga, Decimal.Zero, 1, Decimal.Zero, aliquotaPrimaRiga, string.Empty);
                     }
                 }
                 catch
@@ -747,9 +746,9 @@ namespace ComFacadeGUI.FacadeComune {
             if (dtRigheDaStornare != null && dtRigheDaStornare.Rows.Count > 0)
             {
                 foreach (DataRow row in dtRigheDaStornare.Rows)
-                    num += (decimal)row["TotaleDiRiga"];
+                    totale += (decimal)row["TotaleDiRiga"];
             }
-            return num;
+            return totale;
         }
     }
 }
