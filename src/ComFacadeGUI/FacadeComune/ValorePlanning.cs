@@ -497,8 +497,8 @@ namespace ComFacadeGUI.FacadeComune
                             vecchio.Appuntamenti.RemoveDtAppuntamentiRow((DtAppuntamentiRow) drSingolo[0]);
                         }
                     }
-
-                    foreach(int xoid in nuovo.mSelezioneAppuntamenti ?? new List<int>())
+                    else
+                    foreach(int xoid in nuovo.mSelezioneAppuntamenti)
                     {
                         DataRow[] dr = vecchio.Appuntamenti.Select("XOID = " + xoid);
 
