@@ -69,7 +69,7 @@ namespace ComFacadeGUI.FacadeComune.Tests
 			{
 				IGestoreVersioni gestore = Connetti(server);
 				Assert.Equal("RISPOSTA MESSAGGIO BENVENUTO ORBITA FRW", gestore.GetMessaggioBenvenuto("ciao"));
-				Assert.NotNull(gestore.GetChiavePubblica().Modulus);
+				byte[] login = UtilityStarter.CriptaMessaggio(gestore.GetChiavePubblica(), "mario" + "1%&6ym!-" + "segreta");
 
 				Hashtable versioni = gestore.GetVersioniClient(new Version(1, 0));
 				Assert.Equal(new Version(1, 2, 3, 4), versioni["Modulo.dll"]);
@@ -77,16 +77,19 @@ namespace ComFacadeGUI.FacadeComune.Tests
 				Assert.True(versioni.ContainsKey(@"Lingue\en.txt"));
 				Assert.True(gestore.GetVersioniClientStart(new Version(1, 0)).ContainsKey("Start.txt"));
 
-				Hashtable zip = LeggiZip(gestore.GetAssemblyClient(null, new ArrayList { "Leggimi.txt", @"Lingue\en.txt" }));
+				Hashtable zip = LeggiZip(gestore.GetAssemblyClient(login, new ArrayList { "Leggimi.txt", @"Lingue\en.txt" }));
 				Assert.Equal("testo", zip["Leggimi.txt"]);
 				Assert.Equal("english", zip["Lingue/en.txt"]);
 
-				Hashtable zipStart = LeggiZip(gestore.GetAssemblyClientStart(null));
+				Hashtable zipStart = LeggiZip(gestore.GetAssemblyClientStart(login));
 				Assert.Equal("avvio", zipStart.Values.Cast<string>().Single());
 
-				Exception fuori = Assert.ThrowsAny<Exception>(() => gestore.GetAssemblyClient(null, new ArrayList { @"..\Server.log" }));
+				Exception fuori = Assert.ThrowsAny<Exception>(() => gestore.GetAssemblyClient(login, new ArrayList { @"..\Server.log" }));
 				Assert.Contains("il client ha richiesto un file non valido", fuori.Message);
-				Exception assente = Assert.ThrowsAny<Exception>(() => gestore.GetAssemblyClient(null, new ArrayList { "Manca.dll" }));
+				byte[] senzaUtente = UtilityStarter.CriptaMessaggio(gestore.GetChiavePubblica(), "1%&6ym!-" + "segreta");
+				Assert.Contains("Utente non indicato", Assert.ThrowsAny<Exception>(() => gestore.GetAssemblyClient(senzaUtente, new ArrayList { "Leggimi.txt" })).Message);
+				Assert.Contains("Utente non indicato", Assert.ThrowsAny<Exception>(() => gestore.GetAssemblyClientStart(senzaUtente)).Message);
+				Exception assente = Assert.ThrowsAny<Exception>(() => gestore.GetAssemblyClient(login, new ArrayList { "Manca.dll" }));
 				Assert.Contains("il client ha richiesto un file non presente", assente.Message);
 			}
 		}

@@ -9,6 +9,7 @@ using frwsys;
 using frwsys.Predesk;
 using System.Net;
 using ICSharpCode.SharpZipLib.Zip;
+using ComFacadeGUI.FacadeComune;
 using ComFacadeGUI.FacadeComune.Protocollo;
 
 namespace ComFacadeGUI.Starter
@@ -155,12 +156,26 @@ namespace ComFacadeGUI.Starter
             }
         }
 
+        /// <summary>
+        /// Verifica utente e password presso il broker del server: i file vengono dati solo a un utente riconosciuto
+        /// </summary>
+        private void VerificaLogin(byte[] login)
+        {
+            string nome, password;
+            DecriptaLogin(login, out nome, out password);
+            BrokerFacade bFacade = new BrokerFacade(true);
+            DatiLogin datiLogin = new DatiLogin(UtilityStarter.CriptaMessaggio((RSAParameters)bFacade.GetChiavePubblica(), nome + @"1%&6ym!-" + password));
+            if (bFacade.ServiceLogin(datiLogin, "GestoreVersioni") == null)
+                throw new Exception("utente o password errati");
+        }
+
         public byte[] GetAssemblyClient(byte[] login, IList fileRichiesti)
         {
             NetworkConnection mNetConn = null;
 
             try
             {
+                VerificaLogin(login);
                 string dirDataCenter = string.Empty;
 
                 //se ho attivata la ripartenza con disco mappato, uso questa
@@ -296,6 +311,7 @@ namespace ComFacadeGUI.Starter
 
             try
             {
+                VerificaLogin(login);
                 //se ho attivata la ripartenza con disco mappato, uso questa
                 string dirDataCenter = ImpostazioniApplicazione.CartellaClientStart;
 
