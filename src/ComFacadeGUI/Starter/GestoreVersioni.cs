@@ -157,14 +157,13 @@ namespace ComFacadeGUI.Starter
         }
 
         /// <summary>
-        /// Verifica utente e password presso il broker del server: i file vengono dati solo a un utente riconosciuto
+        /// Verifica utente e password presso il broker del server (dati di login cifrati di nuovo con la sua chiave):
+        /// i file vengono dati solo a un utente riconosciuto
         /// </summary>
         private void VerificaLogin(byte[] login)
         {
-            string nome, password;
-            DecriptaLogin(login, out nome, out password);
             BrokerFacade bFacade = new BrokerFacade(true);
-            DatiLogin datiLogin = new DatiLogin(UtilityStarter.CriptaMessaggio((RSAParameters)bFacade.GetChiavePubblica(), nome + @"1%&6ym!-" + password));
+            DatiLogin datiLogin = new DatiLogin(UtilityStarter.CriptaMessaggio((RSAParameters)bFacade.GetChiavePubblica(), DecriptaMessaggio(login)));
             if (bFacade.ServiceLogin(datiLogin, "GestoreVersioni") == null)
                 throw new Exception("utente o password errati");
         }
